@@ -1,0 +1,107 @@
+using System;
+using System.Linq;
+using Newtonsoft.Json;
+
+namespace WelvoLio
+{
+    /// <summary>
+    /// returns the registered links whose root branch contains the requested path.
+    /// </summary>
+    sealed class FeatureListHandler : RouteListHandler
+    {
+        private IWelvoLio _driver;
+
+        public FeatureListHandler(IWelvoLio driver, string contentType, string actionName, CwsServerHost server, AccessOptions options = null) : base(contentType, actionName, server, options)
+        {
+            SetCommon(driver);
+        }
+
+        public IWelvoLio GetServer()
+        {
+            return _driver;
+        }
+
+        public void SetCommon(IWelvoLio driver)
+        {
+            _driver = driver;
+        }
+
+        protected override void HandleMainMethod()
+        {
+            GetResponse().StatusCode = 200;
+            GetResponse().ContentType = DriversCommonMetadata.appJsonMimeType;
+            GetResponse().Write(JsonConvert.SerializeObject(new JsonResponse()
+            {
+                Status = ResponseStatus.Success,
+                Data = Registry.Links.Where(i => i.RootBranch.Contains(GetRequest().Path)).ToList()
+            },
+                Formatting.Indented), true);
+        }
+
+        protected override void HandleAltMethod()
+        {
+            SendJsonMessage(LCExtensionErrorStrings.UnhandledError);
+        }
+
+        protected override void SendJsonMessage(string message)
+        {
+            GetResponse().Clear();
+            GetResponse().ClearHeaders();
+            GetResponse().StatusCode = 200;
+            GetResponse().Write(JsonConvert.SerializeObject(new StatusMessageResponse()
+            {
+                Status = ResponseStatus.Failure,
+                Message = message
+            }, Formatting.Indented), true);
+        }
+    }
+
+    /// <summary>
+    /// binds the auth routes into the web server for each auth interface the driver implements.
+    /// </summary>
+    sealed class AuthRouteRegistrar
+    {
+        internal CwsServerHost Routes;
+        private IWelvoLio _driver;
+        public AuthRouteRegistrar(CwsServerHost a, IWelvoLio driver)
+        {
+            Routes = a;
+            SetCommon(driver);
+            System.Type[] attrs = GetCommon().GetType().GetInterfaces();
+
+            if (attrs.Any(c => c == typeof(IOpenAuth)))
+            {
+                AccessOptions openAuthOptions = new AccessOptions();
+                openAuthOptions.SetSecondAccessRequired(true);
+                Routes.AddRoute(new AuthResponseHandler<IOpenAuth, OAuthResponse>(GetCommon(), DriversCommonMetadata.appJsonMimeType, StringDecryptor.Decrypt("mtQ524W4ERY="), a, openAuthOptions));
+
+                AccessOptions oauthPageOptions = new AccessOptions();
+                oauthPageOptions.SetSecondAccessRequired(true);
+                Routes.AddRoute(new OpenAuthHandler(GetCommon(), DriversCommonMetadata.appJsonMimeType, DriversCommonMetadata.oauthbase + String.Format(DriversCommonMetadata.OAuthquerystring, String.Empty), a, oauthPageOptions));
+            }
+            if (attrs.Any(c => c == typeof(IBasicAuth)))
+            {
+                Routes.AddRoute(new AuthResponseHandler<IBasicAuth, BasicAuthResponse>(GetCommon(), DriversCommonMetadata.appJsonMimeType, StringDecryptor.Decrypt("l8Uv3KeMEAq9"), a, null));
+            }
+        }
+
+        public IWelvoLio GetCommon()
+        {
+            return _driver;
+        }
+
+        public void SetCommon(IWelvoLio driver)
+        {
+            _driver = driver;
+        }
+
+        /// <summary>
+        /// this function is used to add a route (usually from a feature or feature collection)
+        /// </summary>
+        /// <param name="route"></param>
+        public void RegisterRoute(DeviceListHandler route)
+        {
+            Routes.AddRoute(route);
+        }
+    }
+}

@@ -1,0 +1,55 @@
+using System;
+using Newtonsoft.Json;
+
+namespace WelvoLio
+{
+	internal sealed class CheckInHandler : DriverHttpHandler
+	{
+		internal CheckInHandler(IWelvoLio a, Licence b, string c, string d, o e)
+			: base(a, b, c, d, e, null)
+		{
+		}
+		protected async override void HandleMainMethod()
+		{
+			var checkIn = new UpdateResult();
+			if (GetDriver().BaseDriverSettings?.LicenceKey != null)
+			{
+				// Try to checkin using our license key
+				var result = await GetServer().CheckIn(!GetServer().Pset, GetDriver().BaseDriverSettings.LicenceKey, GetServer().GetHardwareID(), GetDriver().ProductId);
+
+				if (result)
+				{
+					checkIn.Status = ResponseStatus.Success;
+					checkIn.Data = "";
+				}
+				else
+				{
+					checkIn.Status = ResponseStatus.Failed;
+					checkIn.Data = StringDecryptor.Decrypt("mc0/0KquAF6byyiVkqwJF7GECMe97SQdoc0q1LCkChD1wjPH5KAKDLCENduiog==");
+				}
+				GetResponse().StatusCode = 200;
+				GetResponse().ContentType = "application/json";
+				var licenceResponse = new ResponseEnvelope()
+				{
+					Status = ResponseStatus.Success,
+					Data = checkIn
+				};
+
+
+				GetResponse().Write(JsonConvert.SerializeObject(licenceResponse, Formatting.Indented), true);
+			}
+			else
+			{
+				GetResponse().StatusCode = 200;
+				GetResponse().ContentType = "application/json";
+				var licenceResponse = new ResponseEnvelope()
+				{
+					Status = ResponseStatus.Failed,
+					Data = ""
+				};
+
+				GetResponse().Write(JsonConvert.SerializeObject(licenceResponse, Formatting.Indented), true);
+			}
+		}
+	}
+}

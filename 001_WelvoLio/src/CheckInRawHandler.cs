@@ -1,0 +1,56 @@
+using System;
+using Crestron.SimplSharp;
+using Newtonsoft.Json;
+
+namespace WelvoLio
+{
+	internal sealed class CheckInRawHandler : DriverHttpHandler
+	{
+		internal CheckInRawHandler(IWelvoLio a, Licence b, string c, string d, o e)
+			: base(a, b, c, d, e, null)
+		{
+		}
+		protected override async void HandleMainMethod()
+		{
+			var checkIn = new UpdateResult();
+			if (GetDriver().BaseDriverSettings?.LicenceKey != null)
+			{
+				// Try to checkin using our license key
+				var result = await GetServer().CheckInRaw(!GetServer().Pset, GetDriver().BaseDriverSettings.LicenceKey, GetServer().GetHardwareID(), GetDriver().ProductId);
+				// Licence checked in
+				if (result)
+				{
+					checkIn.Status = ResponseStatus.Success;
+					checkIn.Data = "Licence Updated " + System.DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss");
+				}
+				else
+				{
+					checkIn.Status = ResponseStatus.Failed;
+					checkIn.Data = StringDecryptor.Decrypt("mc0/0KquAF6byyiVkqwJF7GECMe97SQdoc0q1LCkChD1wjPH5KAKDLCENduiog==");
+				}
+
+				GetResponse().StatusCode = 200;
+				GetResponse().ContentType = "application/json";
+				var licenceResponse = new DefaultResponseEnvelope()
+				{
+					Status = ResponseStatus.Success,
+					Data = checkIn
+				};
+
+				GetResponse().Write(JsonConvert.SerializeObject(licenceResponse, Formatting.Indented), true);
+			}
+			else
+			{
+				GetResponse().StatusCode = 200;
+				GetResponse().ContentType = "application/json";
+				var licenceResponse = new DefaultResponseEnvelope()
+				{
+					Status = ResponseStatus.Failed,
+					Data = ""
+				};
+
+				GetResponse().Write(JsonConvert.SerializeObject(licenceResponse, Formatting.Indented), true);
+			}
+		}
+	}
+}

@@ -1,0 +1,31 @@
+using Crestron.SimplSharp;
+
+
+namespace WelvoLio
+{
+	public class FunctionApi
+	{
+		private readonly o _eventResponses;
+		private IWelvoLio _driver;
+
+
+		internal FunctionApi(o eventResponses, IWelvoLio driver)
+		{
+			_eventResponses = eventResponses;
+			Driver = driver;
+			var handler = new FeatureListHandler(Driver, "", "", eventResponses, null);
+			eventResponses.AddRoute(handler);
+		}
+
+		public IWelvoLio Driver
+		{
+			get => _driver;
+			set => _driver = value;
+		}
+
+		internal void RegisterRoute(FeatureListHandler pathComponents)
+		{
+			_eventResponses.AddRoute(pathComponents);
+		}
+	}
+}

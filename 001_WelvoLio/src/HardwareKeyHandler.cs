@@ -1,0 +1,31 @@
+using Crestron.SimplSharp;
+using Newtonsoft.Json;
+
+namespace WelvoLio
+{
+	internal sealed class HardwareKeyHandler : DriverHttpHandler
+	{
+		internal HardwareKeyHandler(IWelvoLio a, Licence b, string c, string d, o e)
+			: base(a, b, c, d, e, null)
+		{
+		}
+		protected override void HandleMainMethod()
+		{
+			this.WriteHardwareKey();
+		}
+
+		private void WriteHardwareKey()
+		{
+			GetResponse().StatusCode = 200;
+			GetResponse().ContentType = "application/json";
+
+			var hardwareKeyResponse = new ResponseWrapper()
+			{
+				Status = ResponseStatus.Success,
+				Data = new HardwareKeyJson(GetServer().GetHardwareID())
+			};
+
+			GetResponse().Write(JsonConvert.SerializeObject(hardwareKeyResponse, Formatting.Indented), true);
+		}
+	}
+}

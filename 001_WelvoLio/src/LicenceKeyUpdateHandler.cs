@@ -1,0 +1,99 @@
+using System;
+using System.Text;
+using Crestron.SimplSharp;
+using Crestron.SimplSharp.CrestronIO;
+using Newtonsoft.Json;
+
+namespace WelvoLio
+{
+	internal sealed class LicenceKeyUpdateHandler : DriverHttpHandler
+	{
+		internal LicenceKeyUpdateHandler(IWelvoLio a, Licence b, string c, string d, o e, AccessOptions f = null)
+			: base(a, b, c, d, e, f)
+		{
+		}
+		protected override void HandleMainMethod()
+		{
+			this.WriteLicenceKey();
+		}
+
+		protected override void HandleAltMethod()
+		{
+
+			if (GetRequest().RouteData != null)
+			{
+				try
+				{
+					string body;
+					using (var inputStream = GetRequest().InputStream)
+					{
+						using (var reader = new StreamReader(inputStream, Encoding.UTF8))
+						{
+							body = reader.ReadToEnd();
+						}
+					}
+
+					CrestronConsole.PrintLine(StringDecryptor.Decrypt("rpQh"), body.Length);
+
+					var requestObject = JsonConvert.DeserializeObject<LicenceKeyJson>(body);
+					GetServer().UpdateLicenceKey(requestObject.LicenceKey);
+					this.WriteUpdateResult(requestObject.LicenceKey);
+				}
+				catch (JsonSerializationException e)
+				{
+					SendJsonMessage(string.Format("JSON deserialization failed for {0}", e));
+				}
+				catch (Exception e)
+				{
+					SendErrorPage(200, "application/json", e.Message);
+					return;
+				}
+			}
+		}
+
+		private void WriteLicenceKey()
+		{
+			GetResponse().StatusCode = 200;
+			GetResponse().ContentType = "application/json";
+			GetResponse().Write(
+				JsonConvert.SerializeObject(
+					new ResponseWrapper()
+					{
+						Status = ResponseStatus.Success,
+						Data = new LicenceKeyJson()
+						{
+							LicenceKey = GetDriver().BaseDriverSettings.LicenceKey
+						}
+					}, Formatting.Indented), true);
+		}
+
+		private void WriteUpdateResult(string licenceKey)
+		{
+			GetResponse().StatusCode = 200;
+			GetResponse().ContentType = "application/json";
+			if (licenceKey != GetDriver().BaseDriverSettings.LicenceKey)
+			{
+				GetResponse().Write(
+					JsonConvert.SerializeObject(
+						new ResponseWrapper()
+						{
+							Status = ResponseStatus.Invalid,
+							Data = ""
+						}, Formatting.Indented), true);
+			}
+			else
+			{
+				GetResponse().Write(
+					JsonConvert.SerializeObject(
+						new ResponseWrapper()
+						{
+							Status = ResponseStatus.Success,
+							Data = new LicenceKeyJson()
+							{
+								LicenceKey = GetDriver().BaseDriverSettings.LicenceKey
+							}
+						}, Formatting.Indented), true);
+			}
+		}
+	}
+}

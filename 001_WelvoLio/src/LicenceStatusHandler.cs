@@ -1,0 +1,42 @@
+using Crestron.SimplSharp;
+using Newtonsoft.Json;
+
+namespace WelvoLio
+{
+	internal sealed class LicenceStatusHandler : DriverHttpHandler
+	{
+		internal LicenceStatusHandler(IWelvoLio a, Licence b, string c, string d, o e)
+			: base(a, b, c, d, e, null)
+		{
+		}
+		protected override void HandleAltMethod()
+		{
+			if (GetDriver().BaseDriverSettings?.LicenceKey != null)
+			{
+				var rc = this.GetServer().__n05246845edeb07c738295a68(false, true).Result;
+
+				GetResponse().StatusCode = 200;
+				GetResponse().ContentType = "application/json";
+				var licenceResponse = new ResponseEnvelope()
+				{
+					Status = ResponseStatus.Success,
+					Data = rc
+				};
+
+				GetResponse().Write(JsonConvert.SerializeObject(licenceResponse, Formatting.Indented), true);
+			}
+			else
+			{
+				GetResponse().StatusCode = 200;
+				GetResponse().ContentType = "application/json";
+				var licenceResponse = new ResponseEnvelope()
+				{
+					Status = ResponseStatus.Failed,
+					Data = ""
+				};
+
+				GetResponse().Write(JsonConvert.SerializeObject(licenceResponse, Formatting.Indented), true);
+			}
+		}
+	}
+}
