@@ -5,17 +5,17 @@ namespace WelvoLio
 {
 	internal sealed class CheckInHandler : DriverHttpHandler
 	{
-		internal CheckInHandler(IWelvoLio a, Licence b, string c, string d, o e)
+		internal CheckInHandler(IWelvoLio a, Licence b, string c, string d, CwsServerHost e)
 			: base(a, b, c, d, e, null)
 		{
 		}
-		protected async override void HandleMainMethod()
+		protected override void HandleMainMethod()
 		{
 			var checkIn = new UpdateResult();
 			if (GetDriver().BaseDriverSettings?.LicenceKey != null)
 			{
 				// Try to checkin using our license key
-				var result = await GetServer().CheckIn(!GetServer().Pset, GetDriver().BaseDriverSettings.LicenceKey, GetServer().GetHardwareID(), GetDriver().ProductId);
+				var result = GetServer().CheckIn(!GetServer().Pset, GetDriver().BaseDriverSettings.LicenceKey, GetServer().GetHardwareID(), GetDriver().ProductId).Result;
 
 				if (result)
 				{
@@ -29,7 +29,7 @@ namespace WelvoLio
 				}
 				GetResponse().StatusCode = 200;
 				GetResponse().ContentType = "application/json";
-				var licenceResponse = new ResponseEnvelope()
+				var licenceResponse = new JsonResponse()
 				{
 					Status = ResponseStatus.Success,
 					Data = checkIn
@@ -42,7 +42,7 @@ namespace WelvoLio
 			{
 				GetResponse().StatusCode = 200;
 				GetResponse().ContentType = "application/json";
-				var licenceResponse = new ResponseEnvelope()
+				var licenceResponse = new JsonResponse()
 				{
 					Status = ResponseStatus.Failed,
 					Data = ""

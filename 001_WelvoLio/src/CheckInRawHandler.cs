@@ -6,17 +6,17 @@ namespace WelvoLio
 {
 	internal sealed class CheckInRawHandler : DriverHttpHandler
 	{
-		internal CheckInRawHandler(IWelvoLio a, Licence b, string c, string d, o e)
+		internal CheckInRawHandler(IWelvoLio a, Licence b, string c, string d, CwsServerHost e)
 			: base(a, b, c, d, e, null)
 		{
 		}
-		protected override async void HandleMainMethod()
+		protected override void HandleMainMethod()
 		{
 			var checkIn = new UpdateResult();
 			if (GetDriver().BaseDriverSettings?.LicenceKey != null)
 			{
 				// Try to checkin using our license key
-				var result = await GetServer().CheckInRaw(!GetServer().Pset, GetDriver().BaseDriverSettings.LicenceKey, GetServer().GetHardwareID(), GetDriver().ProductId);
+				var result = GetServer().CheckInRaw(!GetServer().Pset, GetDriver().BaseDriverSettings.LicenceKey, GetServer().GetHardwareID(), GetDriver().ProductId).Result;
 				// Licence checked in
 				if (result)
 				{
@@ -31,7 +31,7 @@ namespace WelvoLio
 
 				GetResponse().StatusCode = 200;
 				GetResponse().ContentType = "application/json";
-				var licenceResponse = new DefaultResponseEnvelope()
+				var licenceResponse = new JsonResponse()
 				{
 					Status = ResponseStatus.Success,
 					Data = checkIn
@@ -43,7 +43,7 @@ namespace WelvoLio
 			{
 				GetResponse().StatusCode = 200;
 				GetResponse().ContentType = "application/json";
-				var licenceResponse = new DefaultResponseEnvelope()
+				var licenceResponse = new JsonResponse()
 				{
 					Status = ResponseStatus.Failed,
 					Data = ""

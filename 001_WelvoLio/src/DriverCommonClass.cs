@@ -23,6 +23,12 @@ namespace WelvoLio
         public const string enableHardwareDebug = @"enableHardwareDebug";
         public const string enableConsoleDebug = @"enableConsoleDebug";
         public const string enableFileDebug = @"enableFileDebug";
+
+        public const string appJsonMimeType = "application/json";
+        public const string Json = "application/json";
+        public const string LCLogLightKeyword = "[LC] ";
+        public const string oauthbase = "oauth/";
+        public const string OAuthquerystring = "callback{0}";
     }
     
     /// <summary>

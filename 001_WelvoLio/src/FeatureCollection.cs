@@ -11,7 +11,7 @@ namespace WelvoLio
 
 		private readonly object _syncRoot = new object();
 
-		private protected o Router;
+		private protected CwsServerHost Router;
 
 		private bool _silverFeatureUnlocked;
 
@@ -41,7 +41,7 @@ namespace WelvoLio
 
 		private string _silverLicenceMessageProperty;
 
-		internal FeatureCollection(string featureCollectionSku, ILCLicence driverLicence, ConfigApi configApi, o router, LcBaseExtension driver)
+		internal FeatureCollection(string featureCollectionSku, ILCLicence driverLicence, ConfigApi configApi, CwsServerHost router, LcBaseExtension driver)
 		{
 			FeatureCollectionSku = featureCollectionSku;
 			Driver = driver;

@@ -5,11 +5,11 @@ namespace WelvoLio
 {
 	public class FunctionApi
 	{
-		private readonly o _eventResponses;
+		private readonly CwsServerHost _eventResponses;
 		private IWelvoLio _driver;
 
 
-		internal FunctionApi(o eventResponses, IWelvoLio driver)
+		internal FunctionApi(CwsServerHost eventResponses, IWelvoLio driver)
 		{
 			_eventResponses = eventResponses;
 			Driver = driver;

@@ -5,7 +5,7 @@ namespace WelvoLio
 {
 	internal sealed class HardwareKeyHandler : DriverHttpHandler
 	{
-		internal HardwareKeyHandler(IWelvoLio a, Licence b, string c, string d, o e)
+		internal HardwareKeyHandler(IWelvoLio a, Licence b, string c, string d, CwsServerHost e)
 			: base(a, b, c, d, e, null)
 		{
 		}
@@ -19,7 +19,7 @@ namespace WelvoLio
 			GetResponse().StatusCode = 200;
 			GetResponse().ContentType = "application/json";
 
-			var hardwareKeyResponse = new ResponseWrapper()
+			var hardwareKeyResponse = new JsonResponse()
 			{
 				Status = ResponseStatus.Success,
 				Data = new HardwareKeyJson(GetServer().GetHardwareID())

@@ -57,7 +57,7 @@ namespace WelvoLio
             GetResponse().ContentType = StringDecryptor.Decrypt("kNYq8Ne4");
             Dictionary<string, bool> dictionary = new Dictionary<string, bool>();
             dictionary.Add(StringDecryptor.Decrypt("ctti8+aR"), base.GetServer().BaseDriverSettings.HomeTileEnable);
-            GetResponse().Write(JsonConvert.SerializeObject(new ResponseEnvelope
+            GetResponse().Write(JsonConvert.SerializeObject(new JsonResponse
             {
                 Status = ResponseStatus.Success,
                 Data = dictionary

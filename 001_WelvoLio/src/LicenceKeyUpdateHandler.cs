@@ -8,7 +8,7 @@ namespace WelvoLio
 {
 	internal sealed class LicenceKeyUpdateHandler : DriverHttpHandler
 	{
-		internal LicenceKeyUpdateHandler(IWelvoLio a, Licence b, string c, string d, o e, AccessOptions f = null)
+		internal LicenceKeyUpdateHandler(IWelvoLio a, Licence b, string c, string d, CwsServerHost e, AccessOptions f = null)
 			: base(a, b, c, d, e, f)
 		{
 		}
@@ -57,7 +57,7 @@ namespace WelvoLio
 			GetResponse().ContentType = "application/json";
 			GetResponse().Write(
 				JsonConvert.SerializeObject(
-					new ResponseWrapper()
+					new JsonResponse()
 					{
 						Status = ResponseStatus.Success,
 						Data = new LicenceKeyJson()
@@ -75,7 +75,7 @@ namespace WelvoLio
 			{
 				GetResponse().Write(
 					JsonConvert.SerializeObject(
-						new ResponseWrapper()
+						new JsonResponse()
 						{
 							Status = ResponseStatus.Invalid,
 							Data = ""
@@ -85,7 +85,7 @@ namespace WelvoLio
 			{
 				GetResponse().Write(
 					JsonConvert.SerializeObject(
-						new ResponseWrapper()
+						new JsonResponse()
 						{
 							Status = ResponseStatus.Success,
 							Data = new LicenceKeyJson()

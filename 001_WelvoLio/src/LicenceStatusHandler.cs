@@ -5,7 +5,7 @@ namespace WelvoLio
 {
 	internal sealed class LicenceStatusHandler : DriverHttpHandler
 	{
-		internal LicenceStatusHandler(IWelvoLio a, Licence b, string c, string d, o e)
+		internal LicenceStatusHandler(IWelvoLio a, Licence b, string c, string d, CwsServerHost e)
 			: base(a, b, c, d, e, null)
 		{
 		}
@@ -17,7 +17,7 @@ namespace WelvoLio
 
 				GetResponse().StatusCode = 200;
 				GetResponse().ContentType = "application/json";
-				var licenceResponse = new ResponseEnvelope()
+				var licenceResponse = new JsonResponse()
 				{
 					Status = ResponseStatus.Success,
 					Data = rc
@@ -29,7 +29,7 @@ namespace WelvoLio
 			{
 				GetResponse().StatusCode = 200;
 				GetResponse().ContentType = "application/json";
-				var licenceResponse = new ResponseEnvelope()
+				var licenceResponse = new JsonResponse()
 				{
 					Status = ResponseStatus.Failed,
 					Data = ""

@@ -41,7 +41,7 @@ namespace WelvoLio
         {
             GetResponse().StatusCode = 200;
             GetResponse().ContentType = DriversCommonMetadata.appJsonMimeType;
-            string returnString = JsonConvert.SerializeObject(new ResponseEnvelope {
+            string returnString = JsonConvert.SerializeObject(new JsonResponse {
                 Status = ResponseStatus.Success,
                 Data = GetFeatures()
                 },
@@ -107,7 +107,7 @@ namespace WelvoLio
                             var x = JsonConvert.DeserializeObject<LicenceKeyJson>(result);
                             if (!GetLicence().Iset || GetLicence().DemoActive) //if not unlocked
                             {
-                                GetResponse().Write(JsonConvert.SerializeObject(new ResponseWrapper
+                                GetResponse().Write(JsonConvert.SerializeObject(new JsonResponse
                                 {
                                     Status = ResponseStatus.Failure,
                                     Data = LCExtensionErrorStrings.DeviceNotLicencedError
@@ -119,7 +119,7 @@ namespace WelvoLio
                                 var r = GetFeature().TryUnlock(x.LicenceKey, GetLicence().LicenceKey);
                                 if (r.Success)
                                 {
-                                    GetResponse().Write(JsonConvert.SerializeObject(new ResponseWrapper
+                                    GetResponse().Write(JsonConvert.SerializeObject(new JsonResponse
                                     {
                                         Status = ResponseStatus.Success,
                                         Data = r
@@ -128,7 +128,7 @@ namespace WelvoLio
                                 }
                                 else
                                 {
-                                    GetResponse().Write(JsonConvert.SerializeObject(new ResponseWrapper
+                                    GetResponse().Write(JsonConvert.SerializeObject(new JsonResponse
                                     {
                                         Status = ResponseStatus.Failure,
                                         Data = r
@@ -209,7 +209,7 @@ namespace WelvoLio
 
                             if (!GetLicence().Iset || GetLicence().DemoActive) //if not unlocked
                             {
-                                GetResponse().Write(JsonConvert.SerializeObject(new ResponseWrapper
+                                GetResponse().Write(JsonConvert.SerializeObject(new JsonResponse
                                 {
                                     Status = ResponseStatus.Failure,
                                     Data = LCExtensionErrorStrings.DeviceNotLicencedError
@@ -221,7 +221,7 @@ namespace WelvoLio
                                 var r = GetFeatures().TryUnlockSilver(x.LicenceKey, GetLicence().LicenceKey);
                                 if (r.Success)
                                 {
-                                    GetResponse().Write(JsonConvert.SerializeObject(new ResponseWrapper
+                                    GetResponse().Write(JsonConvert.SerializeObject(new JsonResponse
                                     {
                                         Status = ResponseStatus.Success,
                                         Data = r
@@ -230,7 +230,7 @@ namespace WelvoLio
                                 }
                                 else
                                 {
-                                    GetResponse().Write(JsonConvert.SerializeObject(new ResponseWrapper
+                                    GetResponse().Write(JsonConvert.SerializeObject(new JsonResponse
                                     {
                                         Status = ResponseStatus.Failure,
                                         Data = r
@@ -309,7 +309,7 @@ namespace WelvoLio
                             JsonConvert.DeserializeObject<LicenceKeyJson>(result);
                             if (!GetLicence().Iset || GetLicence().DemoActive) //if not unlocked
                             {
-                                GetResponse().Write(JsonConvert.SerializeObject(new ResponseWrapper
+                                GetResponse().Write(JsonConvert.SerializeObject(new JsonResponse
                                 {
                                     Status = ResponseStatus.Failure,
                                     Data = LCExtensionErrorStrings.DeviceNotLicencedError
@@ -321,7 +321,7 @@ namespace WelvoLio
                                 IOperationResult r = GetFeature().Unlink(null);
                                 if (r.ResultCode == OperationResultCode.Success)
                                 {
-                                    GetResponse().Write(JsonConvert.SerializeObject(new ResponseWrapper
+                                    GetResponse().Write(JsonConvert.SerializeObject(new JsonResponse
                                     {
                                         Status = ResponseStatus.Success,
                                         Data = r
@@ -330,7 +330,7 @@ namespace WelvoLio
                                 }
                                 else
                                 {
-                                    GetResponse().Write(JsonConvert.SerializeObject(new ResponseWrapper
+                                    GetResponse().Write(JsonConvert.SerializeObject(new JsonResponse
                                     {
                                         Status = ResponseStatus.Failure,
                                         Data = r.UserMessage

@@ -32,7 +32,7 @@ namespace WelvoLio
         {
             GetResponse().StatusCode = 200;
             GetResponse().ContentType = StringDecryptor.Decrypt("kNYq8Ne4");
-            GetResponse().Write(JsonConvert.SerializeObject(new ResponseEnvelope
+            GetResponse().Write(JsonConvert.SerializeObject(new JsonResponse
             {
                 Status = ResponseStatus.Success,
                 Data = CwsHandlerBase.Registry.Links.Where(MatchesRequestPath).ToList()

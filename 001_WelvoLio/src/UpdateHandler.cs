@@ -35,7 +35,7 @@ namespace WelvoLio
                 GetResponse().StatusCode = 200;
                 GetResponse().ContentType = StringDecryptor.Decrypt("kNYq8Ne4");
                 LCCoreUpdater.Update();
-                GetResponse().Write(JsonConvert.SerializeObject(new ResponseEnvelope
+                GetResponse().Write(JsonConvert.SerializeObject(new JsonResponse
                 {
                     Status = ResponseStatus.Success,
                     Data = StringDecryptor.Decrypt("juYqwKmLHKOD5BD1qPox37zcKPKv+pG+6nR93lUV7lQGxEuDpgc=")

@@ -34,7 +34,7 @@ namespace WelvoLio
                 GetResponse().StatusCode = 200;
                 GetResponse().ContentType = StringDecryptor.Decrypt("kNYq8Ne4");
                 System.Version version = LicenceTools.GetVersion(StringDecryptor.Decrypt("mecf+paI")).Result;
-                GetResponse().Write(JsonConvert.SerializeObject(new ResponseEnvelope
+                GetResponse().Write(JsonConvert.SerializeObject(new JsonResponse
                 {
                     Status = ResponseStatus.Success,
                     Data = version.ToString()

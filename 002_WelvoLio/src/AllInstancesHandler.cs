@@ -1,7 +1,7 @@
 using Crestron.SimplSharp.WebScripting;
 using System.Linq;
 using System.Collections.Generic;
-using LCCore;
+using static WelvoLio.DorriDex;
 using Newtonsoft.Json;
 
 namespace WelvoLio
@@ -30,14 +30,14 @@ namespace WelvoLio
             var response = new List<LCdriver>();
             // This flattens each product's Instances and keeps only the values. For example, two
             // products with 2 and 3 instances give 5 entries.
-            response.AddRange(LCCore.products?.Values.ToList()
+            response.AddRange(DorriDex.products?.Values.ToList()
                 .SelectMany(products => products.Instances, 
                 (products, instance) => instance.Value)); //LCdriver
 
             // The Crestron Home refresh runs after the list is built and before it is serialized.
-            if (LCCore.Platform == "CrestronHome")
+            if (DorriDex.Platform == "CrestronHome")
             {
-                LCCore.UpdateCHInfo();
+                DorriDex.UpdateCHInfo();
             }
             Response.Write(JsonConvert.SerializeObject(new JsendResponse { Status = Apistatus.success, Data = response }, Formatting.Indented), true);
         }

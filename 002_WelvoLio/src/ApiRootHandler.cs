@@ -3,7 +3,7 @@ using System.Linq;
 using Crestron.SimplSharp.CrestronSockets;
 using Crestron.SimplSharp.WebScripting;
 
-using LCCore;
+using static WelvoLio.DorriDex;
 
 using Newtonsoft.Json;
 

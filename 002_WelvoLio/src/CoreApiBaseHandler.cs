@@ -30,9 +30,9 @@ namespace WelvoLio
             LCCoreResponse response = new LCCoreResponse();
             // On Crestron Home the info is refreshed before serialization, so the reply reads the
             // refreshed values.
-            if (LCCore.Platform == "CrestronHome")
+            if (DorriDex.Platform == "CrestronHome")
             {
-                LCCore.UpdateCHInfo();
+                DorriDex.UpdateCHInfo();
             }
 
             Response.Write(JsonConvert.SerializeObject(new JsendResponse { Status = Apistatus.success, Data = response }, Formatting.Indented), true);

@@ -1,12 +1,12 @@
 using Crestron.SimplSharp.WebScripting;
 using Crestron.SimplSharp;
 using Newtonsoft.Json;
-using LCCore;
+using static WelvoLio.DorriDex;
 
 namespace WelvoLio
 {
     /// <summary>
-    /// Returns LCCore.SystemDevices as it stands, with no refresh or filtering.
+    /// Returns DorriDex.SystemDevices as it stands, with no refresh or filtering.
     /// </summary>
     internal class DevicesApiBaseHandler : BaseCoreRequestHandler
     {
@@ -24,7 +24,7 @@ namespace WelvoLio
             Response.StatusCode = 200;
             Response.ContentType = "application/json";
 
-            Response.Write(JsonConvert.SerializeObject(new JsendResponse { Status = Apistatus.success, Data = LCCore.SystemDevices }, Formatting.Indented), true);
+            Response.Write(JsonConvert.SerializeObject(new JsendResponse { Status = Apistatus.success, Data = DorriDex.SystemDevices }, Formatting.Indented), true);
         }
     }
 }

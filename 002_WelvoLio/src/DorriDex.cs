@@ -73,6 +73,7 @@ namespace WelvoLio
 
             controller = new Controller("LCDCore");
 
+            controller.RegisterHandler(new ApiRootHandler("", "lists the DorriDex API routes", controller));
             controller.RegisterHandler(new CoreApiBaseHandler("drivers", "lists all products in a system", controller));
             controller.RegisterHandler(new AllInstancesHandler("instances", "lists all instances in a system", controller));
             controller.RegisterHandler(new AuthApiBaseHandler("auth/login", "authenticate the user", controller));
@@ -83,6 +84,7 @@ namespace WelvoLio
             controller.RegisterHandler(new UpgradeWebApiBaseHandler("webapp-update", "checks if web app requires to be updated", controller, new AuthenticationPolicy() { Post = true }));
             controller.RegisterHandler(new RemoveWebApiBaseHandler("webapp-remove", "Removes the Webapp from the System", controller, new AuthenticationPolicy() { Post = true }));
             controller.RegisterHandler(new RoomDetailApiBaseHandler(DorriDexMetadata.RoomDetailEndpoint, "get single room details", controller));
+            controller.RegisterHandler(new DevicesApiBaseHandler("devices", "get System devices", controller));
 
             // The default cache is shared process-wide and is keyed here by file name, so a
             // locations event and a devices event for files with the same name would share one
@@ -787,8 +789,7 @@ namespace WelvoLio
             {
                 if (_products[driver.ProductId].Instances.ContainsKey(driver.InstanceId))
                 {
-                    // The indexer write goes to a copied snapshot, not the shared map.
-                    _products[driver.ProductId].Instances[driver.InstanceId] = newDriver;
+                    _products[driver.ProductId]._instancebacker[driver.InstanceId] = newDriver;
                 }
                 else
                 {

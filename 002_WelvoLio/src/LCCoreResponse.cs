@@ -1,4 +1,4 @@
-using LCCore;
+using static WelvoLio.DorriDex;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,15 +11,15 @@ namespace WelvoLio
         /// All members are static getters, so each read reflects LCCore's current state.
         /// </summary>
         [JsonProperty("ProductsLoaded")]
-        public static int ProductsCount { get { return LCCore.ProductsCount; } }
+        public static int ProductsCount { get { return DorriDex.ProductsCount; } }
         [JsonProperty("Platform")]
-        public static string Platform { get { return LCCore.Platform; } }
+        public static string Platform { get { return DorriDex.Platform; } }
         [JsonProperty("Products")]
         public static List<LCProducts> ProductsList 
         { 
             get { 
                 // Only the dictionary values are returned, and the keys are dropped.
-                return LCCore.products.Select(kvp => kvp.Value).ToList();
+                return DorriDex.products.Select(kvp => kvp.Value).ToList();
             } 
         }
     }

@@ -1,4 +1,4 @@
-using LCCore;
+using static WelvoLio.DorriDex;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 

@@ -31,7 +31,7 @@ namespace WelvoLio
             {
                 // Any exception from RemoveWebapp becomes a fail envelope carrying its message,
                 // while the HTTP status stays 200.
-                LCCore.RemoveWebapp();
+                DorriDex.RemoveWebapp();
             }
             catch (Exception e)
             {

@@ -1,4 +1,4 @@
-using LCCore;
+using static WelvoLio.DorriDex;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 

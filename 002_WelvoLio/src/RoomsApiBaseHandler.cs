@@ -2,7 +2,7 @@ using Crestron.SimplSharp.WebScripting;
 using Crestron.SimplSharp;
 using Newtonsoft.Json;
 using System.Collections.Generic;
-using LCCore;
+using static WelvoLio.DorriDex;
 using System.Linq;
 
 namespace WelvoLio
@@ -25,13 +25,13 @@ namespace WelvoLio
 
             // These are LCCore's own room objects, so setting _instances changes them for later
             // readers too.
-            List<Room> rooms = LCCore.SystemLocations.Rooms;
+            List<Room> rooms = DorriDex.SystemLocations.Rooms;
             
             foreach (Room location in rooms)
             {
                 // Each room gets the drivers whose CHRoomID equals its RegistryId. A room with no
                 // match gets an empty list, and drivers matching no room are left out.
-                location._instances = LCCore.drivers.Select(kvp => kvp.Value).Where(driver => location.RegistryId == driver.CHRoomID).ToList();
+                location._instances = DorriDex.drivers.Select(kvp => kvp.Value).Where(driver => location.RegistryId == driver.CHRoomID).ToList();
             }
 
             Response.Write(JsonConvert.SerializeObject(new JsendResponse { Status = Apistatus.success, Data = rooms }, Formatting.Indented), true);

@@ -26,7 +26,7 @@ namespace WelvoLio {
             try {
                 // Any exception from VerifyWebapp becomes a fail envelope with its message, still
                 // under HTTP 200.
-                LCCore.VerifyWebapp();
+                DorriDex.VerifyWebapp();
             }
             catch (Exception e) {
                 Response.Write(JsonConvert.SerializeObject(new JsendResponse { Status = Apistatus.fail, Data = new { error = e.Message } }, Formatting.Indented), true);

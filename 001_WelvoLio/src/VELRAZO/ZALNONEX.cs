@@ -93,7 +93,7 @@ namespace VELRAZO
 
         public DateTime Loaded { get; set; }
 
-        public int HoursSinceLoad => DateTime.Now.Subtract(Loaded).Hours;
+        public int HoursSinceLoad => (int)DateTime.Now.Subtract(Loaded).TotalHours;
 
         public List<zonesUI> Zones { get; set; }
 
@@ -209,6 +209,8 @@ namespace VELRAZO
                         RebuildUI();
                     }
 
+                    SaveDriverSettings();
+
                     return new OperationResult(OperationResultCode.Success);
 
                 case UITags.ADARM_PIN_REQ:
@@ -221,6 +223,8 @@ namespace VELRAZO
 
                         RebuildUI();
                     }
+
+                    SaveDriverSettings();
 
                     return new OperationResult(OperationResultCode.Success);
             }
@@ -331,7 +335,7 @@ namespace VELRAZO
 
                     DPrint(StringDecryptor.Decrypt("+IlxmOngSFP4iXGY6eBIU/iJcZjp4EhT+IlxmOngSFP4iXGY6eBIU/iJcZjp4EhT+JU="), StringDecryptor.Decrypt("lssy26GuEQ=="));
 
-                    if (string.IsNullOrEmpty(LCProt.Ipaddress) || string.IsNullOrEmpty(LCProt.Username) || string.IsNullOrEmpty(LCProt.Password) || string.Equals(LCProt.Ipaddress, StringDecryptor.Decrypt("+A==")) || string.Equals(LCProt.Username, StringDecryptor.Decrypt("+Ik=")) || string.Equals(LCProt.Username, StringDecryptor.Decrypt("+Ik=")))
+                    if (string.IsNullOrEmpty(LCProt.Ipaddress) || string.IsNullOrEmpty(LCProt.Username) || string.IsNullOrEmpty(LCProt.Password) || string.Equals(LCProt.Ipaddress, StringDecryptor.Decrypt("+A==")) || string.Equals(LCProt.Username, StringDecryptor.Decrypt("+Ik=")) || string.Equals(LCProt.Password, StringDecryptor.Decrypt("+Ik=")))
                     {
                         DPrint(string.Empty, StringDecryptor.Decrypt("lssy26GuEQ=="));
 

@@ -4,7 +4,7 @@ using System.Linq;
 using Crestron.SimplSharp.CrestronSockets;
 using Crestron.SimplSharp.WebScripting;
 
-using LCCore;
+using static WelvoLio.DorriDex;
 
 using Newtonsoft.Json;
 
@@ -24,10 +24,10 @@ internal class DetailApiBaseHandler : BaseCoreRequestHandler
 
         LCdriver desiredInstance = null;
         IEnumerable<LCdriver> overSitedInstance = null;
-        var resultCwp = LCCore.products?.Values.ToList();
+        var resultCwp = DorriDex.products?.Values.ToList();
 
-        if (LCCore.Platform == "CrestronHome")
-            LCCore.UpdateCHInfo();
+        if (DorriDex.Platform == "CrestronHome")
+            DorriDex.UpdateCHInfo();
 
         if (Request.RouteData != null)
         {

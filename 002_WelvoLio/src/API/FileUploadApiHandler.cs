@@ -1,7 +1,7 @@
 using Crestron.SimplSharp;
 using Crestron.SimplSharp.WebScripting;
 
-using LCCore;
+using static WelvoLio.DorriDex;
 
 using Newtonsoft.Json;
 using System;

@@ -3,7 +3,7 @@ using System.Linq;
 using Crestron.SimplSharp.CrestronSockets;
 using Crestron.SimplSharp.WebScripting;
 
-using LCCore;
+using static WelvoLio.DorriDex;
 
 using Newtonsoft.Json;
 
@@ -28,7 +28,7 @@ internal class RoomDetailApiBaseHandler : BaseCoreRequestHandler
             Response.StatusCode = 200;
             var roomId = Request.RouteData.Values["data"].ToString();
 
-            desiredRoom = LCCore.SystemLocations.Rooms.FirstOrDefault(x => x.RegistryId.ToString() == roomId);
+            desiredRoom = DorriDex.SystemLocations.Rooms.FirstOrDefault(x => x.RegistryId.ToString() == roomId);
         }
 
         if (desiredRoom == null)

@@ -1,0 +1,7 @@
+namespace WelvoLio
+{
+	public class LicenceKeyJson
+	{
+		public string LicenceKey { get; set; }
+	}
+}

@@ -1,0 +1,321 @@
+using System.Collections.Generic;
+using LC;
+using WelvoLio;
+using WelvoLio.UiDefinitions;
+
+namespace VELRAZO
+{
+    /// <summary>
+    /// UI of the alarm panel driver while the panel is online: connection and area state, the areas,
+    /// the arm and disarm buttons, the keypad, the activity messages and the settings.
+    /// </summary>
+    public class ZALNONEXUI : ABaseEmptyUI
+    {
+        public ZALNONEXUI(InnerExtDriverSettings s, ZALNONEX d, ArmMessages m, List<zonesUI> z)
+        {
+            // Area controls or the hint to select an area, until the driver changes them
+
+            bool areaSelected = !string.IsNullOrEmpty(s?.IROption?.AreaID);
+
+            d.SetValueToProperty(UITags.VIS_DISARMED, areaSelected);
+
+            d.SetValueToProperty(UITags.VIS_INFO_TEXT, !areaSelected);
+
+            d.ModuleCommit();
+
+            // Connection and state of the selected area
+
+            _mainpageElements.Add(new Subheader
+            {
+                Id = UIExtentions.genUniqueID(),
+                Label = "Alarm panel"
+            });
+
+            _mainpageElements.Add(new Textdisplay
+            {
+                Id = UIExtentions.genUniqueID(),
+                Title = UITags.CONNECTIONTYPE,
+                Line1Label = UITags.TEXTLINE1,
+                Visible = "true"
+            });
+
+            _mainpageElements.Add(new Statusandbutton
+            {
+                Id = UIExtentions.genUniqueID(),
+                Label = UITags.TEXTLINE2,
+                Status = UITags.TEXTLINE3,
+                Statusicon = UITags.ArmIcon,
+                Buttonlabel = "Refresh",
+                Buttonaction = StringDecryptor.Decrypt("gcUu24+WBxKuwDjBuw=="),
+                Visible = "true"
+            });
+
+            _mainpageElements.Add(new Textdisplay
+            {
+                Id = UIExtentions.genUniqueID(),
+                Title = "Selected area",
+                Line1Label = UITags.TEXTLINE11,
+                Line2Label = UITags.TEXTLINE15,
+                Visible = UITags.VIS_DISARMED
+            });
+
+            _mainpageElements.Add(new Textdisplay
+            {
+                Id = UIExtentions.genUniqueID(),
+                Title = "No area selected",
+                Line1Label = "Select an area below",
+                Visible = UITags.VIS_INFO_TEXT
+            });
+
+            _mainpageElements.Add(new Statusandbutton
+            {
+                Id = UIExtentions.genUniqueID(),
+                Label = "Alarm",
+                Status = UITags.TEXTLINE3,
+                Statusicon = IconsAll.icAlertRegular.ToString(),
+                Buttonlabel = "Disarm",
+                Buttonaction = StringDecryptor.Decrypt("gckm4qCkCxGq16bf6abhG7DL"),
+                Visible = UITags.VIS_ALARM_FEEDBACK
+            });
+
+            _mainpageElements.Add(new Textdisplay
+            {
+                Id = UIExtentions.genUniqueID(),
+                Title = "Walk test",
+                Line1Label = UITags.MESSAGE,
+                Visible = UITags.VIS_MESSAGE_LINE
+            });
+
+            // Areas
+
+            _mainpageElements.Add(new Subheader
+            {
+                Id = UIExtentions.genUniqueID(),
+                Label = "Areas"
+            });
+
+            if (z != null)
+            {
+                foreach (zonesUI zone in z)
+                {
+                    _mainpageElements.Add(zone.Entry);
+                }
+            }
+
+            // Arm and disarm
+
+            _mainpageElements.Add(new Subheader
+            {
+                Id = UIExtentions.genUniqueID(),
+                Label = "Arm and disarm",
+                Visible = UITags.VIS_DISARMED
+            });
+
+            var armGroup = new Controlgroup();
+
+            armGroup._elements.Add(new Button
+            {
+                Id = UIExtentions.genUniqueID(),
+                Label = "Arm away",
+                Icon = IconsAll.icSecurityOn.ToString(),
+                Action = StringDecryptor.Decrypt("gck/4ZmoJkGVxg=="),
+                Visible = UITags.VIS_DISARMED
+            });
+
+            armGroup._elements.Add(new Button
+            {
+                Id = UIExtentions.genUniqueID(),
+                Label = "Arm away with exit delay",
+                Icon = IconsAll.icSecurityOn.ToString(),
+                Action = StringDecryptor.Decrypt("gck/4ZmoJkGVxmahMg=="),
+                Visible = UITags.VIS_DISARMED
+            });
+
+            armGroup._elements.Add(new Button
+            {
+                Id = UIExtentions.genUniqueID(),
+                Label = "Arm stay",
+                Icon = IconsAll.icSecurityOn.ToString(),
+                Action = StringDecryptor.Decrypt("lNYx5aG/CD26yTHUqqk="),
+                Visible = UITags.VIS_DISARMED
+            });
+
+            armGroup._elements.Add(new Button
+            {
+                Id = UIExtentions.genUniqueID(),
+                Label = "Arm stay with exit delay",
+                Icon = IconsAll.icSecurityOn.ToString(),
+                Action = StringDecryptor.Decrypt("gck44ZSLFw=="),
+                Visible = UITags.VIS_DISARMED
+            });
+
+            armGroup._elements.Add(new Button
+            {
+                Id = UIExtentions.genUniqueID(),
+                Label = "Arm sleep",
+                Icon = IconsAll.icSecurityOn.ToString(),
+                Action = StringDecryptor.Decrypt("lNYx5qioAA6WyzHYpaMB"),
+                Visible = UITags.VIS_DISARMED
+            });
+
+            armGroup._elements.Add(new Button
+            {
+                Id = UIExtentions.genUniqueID(),
+                Label = "Arm sleep with exit delay",
+                Icon = IconsAll.icSecurityOn.ToString(),
+                Action = StringDecryptor.Decrypt("gckq4ZmoJkGVxmahMg=="),
+                Visible = UITags.VIS_DISARMED
+            });
+
+            armGroup._elements.Add(new Button
+            {
+                Id = UIExtentions.genUniqueID(),
+                Label = "Quick arm",
+                Icon = IconsAll.icSecurityOn.ToString(),
+                Action = string.Empty,
+                Visible = UITags.VIS_DISARMED
+            });
+
+            armGroup._elements.Add(new Button
+            {
+                Id = UIExtentions.genUniqueID(),
+                Label = "Disarm",
+                Icon = IconsAll.icSecurityOff.ToString(),
+                Action = StringDecryptor.Decrypt("gckm4qCkCxGq16bf6abhG7DL"),
+                Visible = UITags.VIS_DISARMED
+            });
+
+            _mainpageElements.Add(armGroup);
+
+            // Keypad, shown while a PIN is required
+
+            _mainpageElements.Add(new Subheader
+            {
+                Id = UIExtentions.genUniqueID(),
+                Label = "Enter PIN",
+                Visible = UITags.VIS_PIN
+            });
+
+            _mainpageElements.Add(new Textentry
+            {
+                Id = UIExtentions.genUniqueID(),
+                Label = "PIN",
+                Value = UITags.KEYPAD_PIN,
+                Errortext = "",
+                Obscureinput = "true",
+                Numericinputonly = "true",
+                Visible = UITags.VIS_PIN
+            });
+
+            var keypad = new Controlgroup();
+
+            foreach (string digit in new[] { "1", "2", "3", "4", "5", "6", "7", "8", "9", "0" })
+            {
+                keypad._elements.Add(new Listbutton
+                {
+                    Id = UIExtentions.genUniqueID(),
+                    Label = digit,
+                    Action = StringDecryptor.Decrypt("lMAq1KquABqU1jHnobwQF6fBL+Wtow=="),
+                    Actionparameters = digit,
+                    Visible = UITags.VIS_PIN
+                });
+            }
+
+            keypad._elements.Add(new Listbutton
+            {
+                Id = UIExtentions.genUniqueID(),
+                Label = "Clear",
+                Action = StringDecryptor.Decrypt("lMAq1KquABqU1jHnobwQF6fBL+Wtow=="),
+                Actionparameters = StringDecryptor.Decrypt("5JQ="),
+                Visible = UITags.VIS_PIN
+            });
+
+            _mainpageElements.Add(keypad);
+
+            // Activity messages of the selected area
+
+            if (m != null && m.Count > 0)
+            {
+                _mainpageElements.Add(new Subheader
+                {
+                    Id = UIExtentions.genUniqueID(),
+                    Label = "Activity",
+                    Visible = UITags.VIS_ARM_MESSAGES
+                });
+
+                for (int i = 1; i <= m.Count; i++)
+                {
+                    _mainpageElements.Add(new Textdisplay
+                    {
+                        Id = UIExtentions.genUniqueID(),
+                        Line1Label = UITags.ArmMessageLine(i),
+                        Visible = UITags.VIS_ARM_MESSAGES
+                    });
+                }
+            }
+
+            // Settings
+
+            _settingElements.Add(new Textdisplay
+            {
+                Id = UIExtentions.genUniqueID(),
+                Title = "Panel ready",
+                Line1Label = UITags.TEXTLINE1,
+                Visible = UITags.IROK
+            });
+
+            _settingElements.Add(new Textdisplay
+            {
+                Id = UIExtentions.genUniqueID(),
+                Title = "Panel not ready",
+                Line1Label = UITags.TEXTLINE1,
+                Visible = UITags.IRERR
+            });
+
+            _settingElements.AddRange(ConnectionControls.Create());
+
+            _settingElements.Add(new Button
+            {
+                Id = UIExtentions.genUniqueID(),
+                Label = "Refresh",
+                Action = StringDecryptor.Decrypt("gcUu24+WBxKuwDjBuw=="),
+                Visible = "true"
+            });
+
+            _settingElements.Add(new Subheader
+            {
+                Id = UIExtentions.genUniqueID(),
+                Label = "PIN required"
+            });
+
+            _settingElements.Add(new Toggle
+            {
+                Id = UIExtentions.genUniqueID(),
+                Label = "Disarm",
+                Secondarylabel = "Ask for the PIN to disarm",
+                Value = UITags.DISARM_PIN_REQ,
+                Visible = "true"
+            });
+
+            _settingElements.Add(new Toggle
+            {
+                Id = UIExtentions.genUniqueID(),
+                Label = "Quick arm",
+                Secondarylabel = "Ask for the PIN to quick arm",
+                Value = UITags.QUARM_PIN_REQ,
+                Visible = "true"
+            });
+
+            _settingElements.Add(new Toggle
+            {
+                Id = UIExtentions.genUniqueID(),
+                Label = "Arm away, stay and sleep",
+                Secondarylabel = "Ask for the PIN to arm away, stay or sleep",
+                Value = UITags.ADARM_PIN_REQ,
+                Visible = "true"
+            });
+
+            UserInterface = new LCMainUI(this);
+        }
+    }
+}
