@@ -12,8 +12,6 @@ namespace WelvoLio
     /// </summary>
     internal class Controller
     {
-        private const int DefaultCwsPort = 50080;
-
         private readonly HttpCwsServer server;
 
         public string BasePath { get; }
@@ -42,25 +40,9 @@ namespace WelvoLio
             {
                 var adapterId = CrestronEthernetHelper.GetAdapterdIdForSpecifiedAdapterType(EthernetAdapterType.EthernetLANAdapter);
                 var address = CrestronEthernetHelper.GetEthernetParameter(CrestronEthernetHelper.ETHERNET_PARAMETER_TO_GET.GET_CURRENT_IP_ADDRESS, adapterId);
+                var port = CrestronEthernetHelper.GetEthernetParameter(CrestronEthernetHelper.ETHERNET_PARAMETER_TO_GET.GET_CURRENT_PORT_NUMBER, adapterId);
 
-                if (string.IsNullOrWhiteSpace(address))
-                    address = "127.0.0.1";
-
-                return $"http://{address}:{CwsPort}/cws/{BasePath.Trim('/')}/";
-            }
-        }
-
-        /// <summary>
-        /// Port of the CWS web server, from the WELVOLIO_CWS_PORT setting.
-        /// </summary>
-        private static int CwsPort
-        {
-            get
-            {
-                int port;
-                var setting = Environment.GetEnvironmentVariable("WELVOLIO_CWS_PORT");
-
-                return int.TryParse(setting, out port) && port > 0 && port < 65536 ? port : DefaultCwsPort;
+                return $"http://{address}{(string.IsNullOrEmpty(port) || port == "80" ? "" : ":" + port)}/cws/{BasePath.Trim('/')}/";
             }
         }
 

@@ -111,7 +111,11 @@ namespace VELRAZO
                 Visible = UITags.VIS_DISARMED
             });
 
-            var armGroup = new Controlgroup();
+            var armGroup = new Controlgroup
+            {
+                Id = UIExtentions.genUniqueID(),
+                Visible = UITags.VIS_DISARMED
+            };
 
             armGroup._elements.Add(new Button
             {
@@ -207,7 +211,11 @@ namespace VELRAZO
                 Visible = UITags.VIS_PIN
             });
 
-            var keypad = new Controlgroup();
+            var keypad = new Controlgroup
+            {
+                Id = UIExtentions.genUniqueID(),
+                Visible = UITags.VIS_PIN
+            };
 
             foreach (string digit in new[] { "1", "2", "3", "4", "5", "6", "7", "8", "9", "0" })
             {
