@@ -249,6 +249,7 @@ namespace WelvoLio
             VerifyWebapp();
             UpdateContext();
             UpdateDevices();
+            GatherLcDevicesFromConfig();
 
             if (Directory.Exists(DorriDexMetadata.LocationsJsonDirectory))
             {
