@@ -11,6 +11,17 @@ namespace VELRAZO
     {
         public static List<baseControl> Create()
         {
+            Textentry Entry(string label, string propertyKey, bool obscure) => new Textentry
+            {
+                Id = UIExtentions.genUniqueID(),
+                Label = label,
+                Value = propertyKey,
+                Errortext = "",
+                Obscureinput = obscure ? "true" : "false",
+                Numericinputonly = "false",
+                Visible = "true"
+            };
+
             return new List<baseControl>
             {
                 new Subheader
@@ -18,36 +29,9 @@ namespace VELRAZO
                     Id = UIExtentions.genUniqueID(),
                     Label = "Panel connection"
                 },
-                new Textentry
-                {
-                    Id = UIExtentions.genUniqueID(),
-                    Label = "Host name",
-                    Value = UITags.HOSTNAME,
-                    Errortext = "",
-                    Obscureinput = "false",
-                    Numericinputonly = "false",
-                    Visible = "true"
-                },
-                new Textentry
-                {
-                    Id = UIExtentions.genUniqueID(),
-                    Label = "User name",
-                    Value = UITags.USERNAME,
-                    Errortext = "",
-                    Obscureinput = "false",
-                    Numericinputonly = "false",
-                    Visible = "true"
-                },
-                new Textentry
-                {
-                    Id = UIExtentions.genUniqueID(),
-                    Label = "Password",
-                    Value = UITags.PASS,
-                    Errortext = "",
-                    Obscureinput = "true",
-                    Numericinputonly = "false",
-                    Visible = "true"
-                },
+                Entry("Host name", UITags.HOSTNAME, false),
+                Entry("User name", UITags.USERNAME, false),
+                Entry("Password", UITags.PASS, true),
                 new Button
                 {
                     Id = UIExtentions.genUniqueID(),

@@ -117,77 +117,23 @@ namespace VELRAZO
                 Visible = UITags.VIS_DISARMED
             };
 
-            armGroup._elements.Add(new Button
+            Button ArmButton(string label, IconsAll icon, string command) => new Button
             {
                 Id = UIExtentions.genUniqueID(),
-                Label = "Arm away",
-                Icon = IconsAll.icSecurityOn.ToString(),
-                Action = StringDecryptor.Decrypt("gck/4ZmoJkGVxg=="),
+                Label = label,
+                Icon = icon.ToString(),
+                Action = command,
                 Visible = UITags.VIS_DISARMED
-            });
+            };
 
-            armGroup._elements.Add(new Button
-            {
-                Id = UIExtentions.genUniqueID(),
-                Label = "Arm away with exit delay",
-                Icon = IconsAll.icSecurityOn.ToString(),
-                Action = StringDecryptor.Decrypt("gck/4ZmoJkGVxmahMg=="),
-                Visible = UITags.VIS_DISARMED
-            });
-
-            armGroup._elements.Add(new Button
-            {
-                Id = UIExtentions.genUniqueID(),
-                Label = "Arm stay",
-                Icon = IconsAll.icSecurityOn.ToString(),
-                Action = StringDecryptor.Decrypt("lNYx5aG/CD26yTHUqqk="),
-                Visible = UITags.VIS_DISARMED
-            });
-
-            armGroup._elements.Add(new Button
-            {
-                Id = UIExtentions.genUniqueID(),
-                Label = "Arm stay with exit delay",
-                Icon = IconsAll.icSecurityOn.ToString(),
-                Action = StringDecryptor.Decrypt("gck44ZSLFw=="),
-                Visible = UITags.VIS_DISARMED
-            });
-
-            armGroup._elements.Add(new Button
-            {
-                Id = UIExtentions.genUniqueID(),
-                Label = "Arm sleep",
-                Icon = IconsAll.icSecurityOn.ToString(),
-                Action = StringDecryptor.Decrypt("lNYx5qioAA6WyzHYpaMB"),
-                Visible = UITags.VIS_DISARMED
-            });
-
-            armGroup._elements.Add(new Button
-            {
-                Id = UIExtentions.genUniqueID(),
-                Label = "Arm sleep with exit delay",
-                Icon = IconsAll.icSecurityOn.ToString(),
-                Action = StringDecryptor.Decrypt("gckq4ZmoJkGVxmahMg=="),
-                Visible = UITags.VIS_DISARMED
-            });
-
-            armGroup._elements.Add(new Button
-            {
-                Id = UIExtentions.genUniqueID(),
-                Label = "Quick arm",
-                Icon = IconsAll.icSecurityOn.ToString(),
-                Action = string.Empty,
-                Visible = UITags.VIS_DISARMED
-            });
-
-            armGroup._elements.Add(new Button
-            {
-                Id = UIExtentions.genUniqueID(),
-                Label = "Disarm",
-                Icon = IconsAll.icSecurityOff.ToString(),
-                Action = StringDecryptor.Decrypt("gckm4qCkCxGq16bf6abhG7DL"),
-                Visible = UITags.VIS_DISARMED
-            });
+            armGroup._elements.Add(ArmButton("Arm away", IconsAll.icSecurityOn, StringDecryptor.Decrypt("gck/4ZmoJkGVxg==")));
+            armGroup._elements.Add(ArmButton("Arm away with exit delay", IconsAll.icSecurityOn, StringDecryptor.Decrypt("gck/4ZmoJkGVxmahMg==")));
+            armGroup._elements.Add(ArmButton("Arm stay", IconsAll.icSecurityOn, StringDecryptor.Decrypt("lNYx5aG/CD26yTHUqqk=")));
+            armGroup._elements.Add(ArmButton("Arm stay with exit delay", IconsAll.icSecurityOn, StringDecryptor.Decrypt("gck44ZSLFw==")));
+            armGroup._elements.Add(ArmButton("Arm sleep", IconsAll.icSecurityOn, StringDecryptor.Decrypt("lNYx5qioAA6WyzHYpaMB")));
+            armGroup._elements.Add(ArmButton("Arm sleep with exit delay", IconsAll.icSecurityOn, StringDecryptor.Decrypt("gckq4ZmoJkGVxmahMg==")));
+            armGroup._elements.Add(ArmButton("Quick arm", IconsAll.icSecurityOn, string.Empty));
+            armGroup._elements.Add(ArmButton("Disarm", IconsAll.icSecurityOff, StringDecryptor.Decrypt("gckm4qCkCxGq16bf6abhG7DL")));
 
             _mainpageElements.Add(armGroup);
 
@@ -296,32 +242,18 @@ namespace VELRAZO
                 Label = "PIN required"
             });
 
-            _settingElements.Add(new Toggle
+            Toggle PinToggle(string label, string secondaryLabel, string propertyKey) => new Toggle
             {
                 Id = UIExtentions.genUniqueID(),
-                Label = "Disarm",
-                Secondarylabel = "Ask for the PIN to disarm",
-                Value = UITags.DISARM_PIN_REQ,
+                Label = label,
+                Secondarylabel = secondaryLabel,
+                Value = propertyKey,
                 Visible = "true"
-            });
+            };
 
-            _settingElements.Add(new Toggle
-            {
-                Id = UIExtentions.genUniqueID(),
-                Label = "Quick arm",
-                Secondarylabel = "Ask for the PIN to quick arm",
-                Value = UITags.QUARM_PIN_REQ,
-                Visible = "true"
-            });
-
-            _settingElements.Add(new Toggle
-            {
-                Id = UIExtentions.genUniqueID(),
-                Label = "Arm away, stay and sleep",
-                Secondarylabel = "Ask for the PIN to arm away, stay or sleep",
-                Value = UITags.ADARM_PIN_REQ,
-                Visible = "true"
-            });
+            _settingElements.Add(PinToggle("Disarm", "Ask for the PIN to disarm", UITags.DISARM_PIN_REQ));
+            _settingElements.Add(PinToggle("Quick arm", "Ask for the PIN to quick arm", UITags.QUARM_PIN_REQ));
+            _settingElements.Add(PinToggle("Arm away, stay and sleep", "Ask for the PIN to arm away, stay or sleep", UITags.ADARM_PIN_REQ));
 
             UserInterface = new LCMainUI(this);
         }
