@@ -95,7 +95,7 @@ namespace Tests.DorriDexJobs
         /// Waits for DorriDex's reload after a file change. Its 500 ms debounce is a MemoryCache entry whose expiry
         /// the cache only notices on its ~20 s sweep or on a read, so the read here makes the expiry (and so the reload)
         /// come sooner. A late watcher event of the same write can add one more entry: it is drained too, so that it does
-        /// not fire on the next write's first event and reload a half-written file (see the report).
+        /// not fire on the next write's first event and reload a half-written file.
         /// </summary>
         public static bool WaitReload(string name, Func<bool> reloaded)
         {
@@ -106,16 +106,11 @@ namespace Tests.DorriDexJobs
         }
 
         /// <summary>
-        /// Makes the driver's configured room land on its instance: DorriDex maps LC_DriverID to devices only after a
-        /// devices file change (see the report), so the file is rewritten as it is when the id is not mapped yet.
+        /// The driver's instance as DorriDex serves it, with the room its LC_DriverID has in the devices file.
         /// </summary>
         public static JToken InstanceInRoom(ZALNONEX driver, string driverId, int roomId)
         {
-            if (!DorriDex.LcDevicesFromConfig.ContainsKey(driverId))
-            {
-                WriteConfig("devices.json", File.ReadAllText(ConfigFile("devices.json")));
-                Assert.True(WaitReload("devices.json", () => DorriDex.LcDevicesFromConfig.ContainsKey(driverId)));
-            }
+            Assert.True(DorriDex.LcDevicesFromConfig.ContainsKey(driverId));
             var instance = Get("instances/" + driver.InstanceId);
             Assert.Equal(roomId, (int)instance["CHRoomID"]);
             return instance;

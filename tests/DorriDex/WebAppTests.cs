@@ -1,4 +1,7 @@
+using System;
 using System.IO;
+using System.IO.Compression;
+using System.Threading.Tasks;
 using System.Net;
 using System.Net.Http;
 using WelvoLio;
@@ -8,8 +11,6 @@ namespace Tests.DorriDexJobs
 {
     /// <summary>
     /// C6: the web app in /html/LCD from the vendor server stand-in's archive (version 2.1.0).
-    /// Not tested: skipping archive entries that resolve outside the folder (see the report: the stand-in
-    /// builds its archive from a folder, so it cannot serve such an entry).
     /// </summary>
     public class WebAppTests
     {
@@ -53,6 +54,50 @@ namespace Tests.DorriDexJobs
             Assert.Equal(reinstalled, Dx.Eventually(() => !File.Exists(stale) && Dx.InstalledWebAppVersion() == "2.1.0", 3000));
             if (!reinstalled)
                 Assert.Equal(installed, Dx.InstalledWebAppVersion());
+        }
+
+        [Fact]
+        public void Archive_entries_outside_the_web_app_folder_are_skipped()
+        {
+            _ = DorriDex.ProductsCount;
+            var token = Dx.Login();
+            var archive = new MemoryStream();
+            using (var zip = new ZipArchive(archive, ZipArchiveMode.Create, true))
+            {
+                foreach (var name in new[] { "index.html", "../escaped.txt" })
+                    using (var writer = new StreamWriter(zip.CreateEntry(name).Open()))
+                        writer.Write(name);
+            }
+
+            // A vendor server whose download holds an entry that climbs out of the folder
+            var url = "http://127.0.0.1:" + (TestEnvironment.CwsPort + 7) + "/";
+            var listener = new HttpListener();
+            listener.Prefixes.Add(url);
+            listener.Start();
+            Task.Run(() =>
+            {
+                while (listener.IsListening)
+                {
+                    var context = listener.GetContext();
+                    context.Response.OutputStream.Write(archive.ToArray());
+                    context.Response.Close();
+                }
+            });
+            try
+            {
+                Environment.SetEnvironmentVariable("VENDOR_SERVER_URL", url);
+                Post("webapp-remove", token);
+                Post("webapp-update", token);
+
+                Assert.True(Dx.Eventually(() => File.Exists(Path.Combine(Dx.WebAppFolder, "index.html"))));
+                Assert.False(File.Exists(Path.Combine(Path.GetDirectoryName(Dx.WebAppFolder), "escaped.txt")));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("VENDOR_SERVER_URL", TestEnvironment.VendorUrl);
+                listener.Close();
+                Post("webapp-remove", token);
+            }
         }
     }
 }
