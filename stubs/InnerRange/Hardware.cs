@@ -44,8 +44,6 @@ namespace InnerRangeHardware
 
         private const int ReloadDebounceMs = 100;
 
-        private const int PollIntervalMs = 500;
-
         private readonly object sync = new object();
         private readonly object reloadSync = new object();
         private readonly ILcdLogger logger;
@@ -69,8 +67,6 @@ namespace InnerRangeHardware
 
         private readonly Dictionary<string, Timer> exitDelays = new Dictionary<string, Timer>();
         private FileSystemWatcher watcher;
-        private Timer pollTimer;
-        private DateTime polledWriteTime;
         private Timer reloadTimer;
         private bool disposed;
 
@@ -446,7 +442,7 @@ namespace InnerRangeHardware
         // Called under the lock.
         private void StartWatching()
         {
-            if (watcher != null || pollTimer != null)
+            if (watcher != null)
                 return;
 
             if (reloadTimer == null)
@@ -454,31 +450,16 @@ namespace InnerRangeHardware
 
             string fullPath = Path.GetFullPath(panelFile);
 
-            try
+            watcher = new FileSystemWatcher(Path.GetDirectoryName(fullPath), Path.GetFileName(fullPath))
             {
-                watcher = new FileSystemWatcher(Path.GetDirectoryName(fullPath), Path.GetFileName(fullPath))
-                {
-                    NotifyFilter = NotifyFilters.LastWrite | NotifyFilters.Size | NotifyFilters.FileName | NotifyFilters.CreationTime
-                };
+                NotifyFilter = NotifyFilters.LastWrite | NotifyFilters.Size | NotifyFilters.FileName | NotifyFilters.CreationTime
+            };
 
-                watcher.Changed += OnFileEvent;
-                watcher.Created += OnFileEvent;
-                watcher.Renamed += OnFileEvent;
+            watcher.Changed += OnFileEvent;
+            watcher.Created += OnFileEvent;
+            watcher.Renamed += OnFileEvent;
 
-                watcher.EnableRaisingEvents = true;
-            }
-            catch (Exception ex)
-            {
-                // No file-system notifications (e.g. the watch limit reached): look at the file's write time instead.
-                logger?.Exception(ex, "Watching {0} failed, polling it every {1} ms", panelFile, PollIntervalMs);
-
-                watcher?.Dispose();
-                watcher = null;
-
-                polledWriteTime = File.GetLastWriteTimeUtc(fullPath);
-
-                pollTimer = new Timer(_ => PollFile(), null, PollIntervalMs, PollIntervalMs);
-            }
+            watcher.EnableRaisingEvents = true;
         }
 
         // Called under the lock.
@@ -492,26 +473,11 @@ namespace InnerRangeHardware
 
                 watcher = null;
             }
-
-            pollTimer?.Dispose();
-            pollTimer = null;
         }
 
         private void OnFileEvent(object sender, FileSystemEventArgs e)
         {
             ScheduleReload();
-        }
-
-        private void PollFile()
-        {
-            DateTime written = File.GetLastWriteTimeUtc(panelFile);
-
-            if (written != polledWriteTime)
-            {
-                polledWriteTime = written;
-
-                ScheduleReload();
-            }
         }
 
         // A burst of notifications (an editor's several writes) gives one read once it is quiet.

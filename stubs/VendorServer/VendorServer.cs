@@ -21,25 +21,21 @@ namespace VendorServerStandIn
     {
         public const string DefaultUrl = "http://127.0.0.1:50099/";
 
-        private static readonly object Sync = new object();
-        private static readonly Dictionary<string, Host> Hosts = new Dictionary<string, Host>(StringComparer.OrdinalIgnoreCase);
+        private readonly HttpListener listener = new HttpListener();
+        private readonly string basePath;
+        private readonly string dataFolder;
 
-        private readonly Host host;
-        private bool disposed;
-
-        private VendorServer(Host host)
+        private VendorServer(string url, string dataFolder)
         {
-            this.host = host;
+            this.dataFolder = dataFolder;
+            basePath = new Uri(url).AbsolutePath;
+            listener.Prefixes.Add(url);
+            listener.Start();
+            Task.Run(AcceptLoop);
         }
 
-        /// <summary>The address the server answers on, ending in '/'.</summary>
-        public string Url => host.Url;
-
-        public string DataFolder => host.DataFolder;
-
         /// <summary>
-        /// Starts the server, or shares the one already running on the same address in this process
-        /// (it stops when every handle is disposed). The address must be http://127.0.0.1:<port>/...
+        /// Starts the server. The address must be http://127.0.0.1:<port>/...
         /// </summary>
         public static VendorServer Start(string url = null, string dataFolder = null)
         {
@@ -52,37 +48,13 @@ namespace VendorServerStandIn
                 dataFolder = Environment.GetEnvironmentVariable("VENDOR_SERVER_DATA");
             if (string.IsNullOrWhiteSpace(dataFolder))
                 dataFolder = Path.Combine(AppContext.BaseDirectory, "stubdata", "vendor");
-            dataFolder = Path.GetFullPath(dataFolder);
 
-            lock (Sync)
-            {
-                if (Hosts.TryGetValue(url, out var running))
-                {
-                    if (running.DataFolder != dataFolder)
-                        throw new InvalidOperationException("A vendor server stand-in with another data folder already runs on " + url);
-                    running.Users++;
-                    return new VendorServer(running);
-                }
-
-                var started = new Host(url, dataFolder);
-                Hosts[url] = started;
-                return new VendorServer(started);
-            }
+            return new VendorServer(url, Path.GetFullPath(dataFolder));
         }
 
         public void Dispose()
         {
-            lock (Sync)
-            {
-                if (disposed)
-                    return;
-                disposed = true;
-                if (--host.Users == 0)
-                {
-                    Hosts.Remove(host.Url);
-                    host.Stop();
-                }
-            }
+            listener.Close();
         }
 
         /// <summary>The given address, else VENDOR_SERVER_URL, else the default; always ending in '/'.</summary>
@@ -95,126 +67,100 @@ namespace VendorServerStandIn
             return url.EndsWith("/") ? url : url + "/";
         }
 
-        private sealed class Host
+        private async Task AcceptLoop()
         {
-            private readonly HttpListener listener = new HttpListener();
-            private readonly string basePath;
-
-            internal Host(string url, string dataFolder)
+            while (true)
             {
-                Url = url;
-                DataFolder = dataFolder;
-                Users = 1;
-                basePath = new Uri(url).AbsolutePath;
-                listener.Prefixes.Add(url);
-                listener.Start();
-                Task.Run(AcceptLoop);
-            }
-
-            internal string Url { get; }
-            internal string DataFolder { get; }
-            internal int Users { get; set; }
-
-            internal void Stop()
-            {
-                listener.Close();
-            }
-
-            private async Task AcceptLoop()
-            {
-                while (true)
-                {
-                    HttpListenerContext context;
-                    try
-                    {
-                        context = await listener.GetContextAsync().ConfigureAwait(false);
-                    }
-                    catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException || e is InvalidOperationException)
-                    {
-                        return; // stopped
-                    }
-                    _ = Task.Run(() => Handle(context));
-                }
-            }
-
-            private void Handle(HttpListenerContext context)
-            {
-                var response = context.Response;
+                HttpListenerContext context;
                 try
                 {
-                    var path = context.Request.RawUrl ?? "/";
-                    var query = path.IndexOf('?');
-                    if (query >= 0)
-                        path = path.Substring(0, query);
-                    path = path.StartsWith(basePath, StringComparison.Ordinal) ? path.Substring(basePath.Length) : path.TrimStart('/');
-
-                    if (context.Request.HttpMethod != "GET")
-                        WriteJson(response, 405, new { status = "error", message = "only GET is served" });
-                    else if (path == "licence")
-                        WriteJson(response, 200, new { status = "error", message = "licence refused", licence_status = "invalid" });
-                    else if (path.StartsWith("version/", StringComparison.Ordinal))
-                        WriteVersion(response, Uri.UnescapeDataString(path.Substring("version/".Length)));
-                    else if (path == "webapp/download")
-                        WriteWebApp(response);
-                    else
-                        WriteJson(response, 404, new { status = "error", message = "not found" });
+                    context = await listener.GetContextAsync().ConfigureAwait(false);
                 }
-                catch (Exception e)
+                catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException || e is InvalidOperationException)
                 {
-                    try
-                    {
-                        WriteJson(response, 500, new { status = "error", message = e.Message });
-                    }
-                    catch (Exception)
-                    {
-                        // the client went away
-                    }
+                    return; // stopped
                 }
-                finally
-                {
-                    response.Close();
-                }
+                _ = Task.Run(() => Handle(context));
             }
+        }
 
-            private void WriteVersion(HttpListenerResponse response, string productId)
+        private void Handle(HttpListenerContext context)
+        {
+            var response = context.Response;
+            try
             {
-                // Dates are kept as written (no DateTime parsing, so no culture-dependent text).
-                var versions = JsonConvert.DeserializeObject<JObject>(File.ReadAllText(Path.Combine(DataFolder, "versions.json")),
-                    new JsonSerializerSettings { DateParseHandling = DateParseHandling.None });
-                if (productId.Length > 0 && versions[productId] is JObject entry)
-                    WriteJson(response, 200, new { version = (string)entry["version"], last_updated = (string)entry["last_updated"] });
+                var path = context.Request.RawUrl ?? "/";
+                var query = path.IndexOf('?');
+                if (query >= 0)
+                    path = path.Substring(0, query);
+                path = path.StartsWith(basePath, StringComparison.Ordinal) ? path.Substring(basePath.Length) : path.TrimStart('/');
+
+                if (context.Request.HttpMethod != "GET")
+                    WriteJson(response, 405, new { status = "error", message = "only GET is served" });
+                else if (path == "licence")
+                    WriteJson(response, 200, new { status = "error", message = "licence refused", licence_status = "invalid" });
+                else if (path.StartsWith("version/", StringComparison.Ordinal))
+                    WriteVersion(response, Uri.UnescapeDataString(path.Substring("version/".Length)));
+                else if (path == "webapp/download")
+                    WriteWebApp(response);
                 else
-                    WriteJson(response, 404, new { status = "error", message = "unknown product " + productId });
+                    WriteJson(response, 404, new { status = "error", message = "not found" });
             }
-
-            private void WriteWebApp(HttpListenerResponse response)
+            catch (Exception e)
             {
-                var folder = Path.Combine(DataFolder, "webapp");
-                if (!Directory.Exists(folder))
+                try
                 {
-                    WriteJson(response, 404, new { status = "error", message = "no web app" });
-                    return;
+                    WriteJson(response, 500, new { status = "error", message = e.Message });
                 }
-
-                using (var zip = new MemoryStream())
+                catch (Exception)
                 {
-                    ZipFile.CreateFromDirectory(folder, zip, CompressionLevel.Optimal, false);
-                    Write(response, 200, "application/zip", zip.ToArray());
+                    // the client went away
                 }
             }
-
-            private static void WriteJson(HttpListenerResponse response, int statusCode, object body)
+            finally
             {
-                Write(response, statusCode, "application/json", Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(body)));
+                response.Close();
+            }
+        }
+
+        private void WriteVersion(HttpListenerResponse response, string productId)
+        {
+            // Dates are kept as written (no DateTime parsing, so no culture-dependent text).
+            var versions = JsonConvert.DeserializeObject<JObject>(File.ReadAllText(Path.Combine(dataFolder, "versions.json")),
+                new JsonSerializerSettings { DateParseHandling = DateParseHandling.None });
+            if (productId.Length > 0 && versions[productId] is JObject entry)
+                WriteJson(response, 200, new { version = (string)entry["version"], last_updated = (string)entry["last_updated"] });
+            else
+                WriteJson(response, 404, new { status = "error", message = "unknown product " + productId });
+        }
+
+        private void WriteWebApp(HttpListenerResponse response)
+        {
+            var folder = Path.Combine(dataFolder, "webapp");
+            if (!Directory.Exists(folder))
+            {
+                WriteJson(response, 404, new { status = "error", message = "no web app" });
+                return;
             }
 
-            private static void Write(HttpListenerResponse response, int statusCode, string contentType, byte[] body)
+            using (var zip = new MemoryStream())
             {
-                response.StatusCode = statusCode;
-                response.ContentType = contentType;
-                response.ContentLength64 = body.Length;
-                response.OutputStream.Write(body, 0, body.Length);
+                ZipFile.CreateFromDirectory(folder, zip, CompressionLevel.Optimal, false);
+                Write(response, 200, "application/zip", zip.ToArray());
             }
+        }
+
+        private static void WriteJson(HttpListenerResponse response, int statusCode, object body)
+        {
+            Write(response, statusCode, "application/json", Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(body)));
+        }
+
+        private static void Write(HttpListenerResponse response, int statusCode, string contentType, byte[] body)
+        {
+            response.StatusCode = statusCode;
+            response.ContentType = contentType;
+            response.ContentLength64 = body.Length;
+            response.OutputStream.Write(body, 0, body.Length);
         }
     }
 }
