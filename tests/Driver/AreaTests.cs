@@ -21,6 +21,7 @@ namespace Tests.Driver
             Assert.Equal((true, false), (d[UITags.VIS_DISARMED], d[UITags.VIS_INFO_TEXT]));
             Assert.Equal(("First Floor", 3), (d.Saved.IROption.AreaName, d.Saved.IROption.ReportingID));
 
+            Thread.Sleep(500); // the select command's last refresh
             var before = d.Driver.PropertyValues.ToDictionary(p => p.Key, p => p.Value);
             d.Command(Select, "no-such-area");
             Thread.Sleep(500); // nothing to wait for
