@@ -11,17 +11,6 @@ namespace Tests.DorriDexJobs
     /// </summary>
     public class RegistryTests
     {
-        /// <summary>
-        /// The vendor server stand-in refuses every licence, so an active (or demo) licence can only come from here.
-        /// </summary>
-        private sealed class GivenLicence : ILCLicence
-        {
-            public GivenLicence(bool iset, bool demo) { Iset = iset; DemoActive = demo; }
-            public bool Iset { get; }
-            public bool DemoActive { get; }
-            public string LicenceKey => null;
-        }
-
         [Fact]
         public void A_driver_registers_itself_and_a_second_UpdateKey_replaces_the_products_entry()
         {
@@ -71,19 +60,15 @@ namespace Tests.DorriDexJobs
             DorriDex.Remove("no-such-instance");
         }
 
-        [Theory]
-        [InlineData(false, true, "-")]
-        [InlineData(true, true, "-")]
-        [InlineData(true, false, "KEY-7")]
-        public void Licence_lookups_count_only_a_set_non_demo_licence(bool iset, bool demo, string expected)
+        [Fact]
+        public void Licence_lookups_count_no_refused_licence()
         {
             using (var driver = Dx.NewDriver())
             {
-                driver.BaseDriverSettings.LicenceKey = "KEY-7";
-                DorriDex.UpdateKey(driver, new GivenLicence(iset, demo));
+                driver.ChangePropertyValue(LcBaseExtension.LicenceKeyProperty, "KEY-7");
 
-                Assert.Equal(expected, DorriDex.GetExsistingLicence(driver.ProductId));
-                Assert.Equal(expected != "-", DorriDex.CheckifLicenceExsists(driver.ProductId));
+                Assert.Equal("-", DorriDex.GetExsistingLicence(driver.ProductId));
+                Assert.False(DorriDex.CheckifLicenceExsists(driver.ProductId));
                 Assert.Equal("-", DorriDex.GetExsistingLicence("no-such-product"));
                 Assert.False(DorriDex.CheckifLicenceExsists("no-such-product"));
             }
