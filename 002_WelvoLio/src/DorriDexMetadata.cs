@@ -9,8 +9,6 @@ namespace WelvoLio
     /// </summary>
     public static class DorriDexMetadata
     {
-        private const string DefaultVendorServerUrl = "http://127.0.0.1:50099/";
-
         /// <summary>
         /// The controller's configuration folder (DORRIDEX_CONFIG_DIR), holding both JSON files.
         /// </summary>
@@ -41,16 +39,6 @@ namespace WelvoLio
         /// <summary>
         /// Web app archive on the vendor server (VENDOR_SERVER_URL).
         /// </summary>
-        public static string WebappDownloadUrl
-        {
-            get
-            {
-                var server = Environment.GetEnvironmentVariable("VENDOR_SERVER_URL");
-                if (string.IsNullOrWhiteSpace(server))
-                    server = DefaultVendorServerUrl;
-
-                return server.TrimEnd('/') + "/webapp/download";
-            }
-        }
+        public static string WebappDownloadUrl => LicenceTools.ServerUrl + "webapp/download";
     }
 }

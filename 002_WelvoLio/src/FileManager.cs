@@ -98,27 +98,11 @@ namespace WelvoLio
             Directory.CreateDirectory(folder);
 
             var fileName = SafeFileName(requestedName) ?? $"upload-{DateTime.Now:yyyyMMdd-HHmmss-fff}-{Guid.NewGuid().ToString("N").Substring(0, 6)}.pkg";
-            var target = Path.GetFullPath(Path.Combine(folder, fileName));
-            var folderPrefix = folder.EndsWith(Path.DirectorySeparatorChar.ToString()) ? folder : folder + Path.DirectorySeparatorChar;
+            var target = Path.Combine(folder, fileName);
 
-            if (!target.StartsWith(folderPrefix, StringComparison.Ordinal))
-                throw new UnauthorizedAccessException("File name leaves the upload folder: " + requestedName);
-
-            // Written under a temporary name first, so a half-received upload never appears under
-            // the real name.
-            var partial = target + ".part";
-            try
+            using (var file = File.Create(target))
             {
-                using (var file = File.Create(partial))
-                {
-                    body.CopyTo(file);
-                }
-                File.Move(partial, target, true);
-            }
-            finally
-            {
-                if (File.Exists(partial))
-                    File.Delete(partial);
+                body.CopyTo(file);
             }
 
             CrestronConsole.PrintLine("DorriDex saved upload {0}", target);

@@ -14,10 +14,7 @@ namespace WelvoLio
 
         public LCBaseProtocol(ISerialTransport transport, int commsFeedbackEnabled) : base(transport)
         {
-            CommsFeedbackEnabled = commsFeedbackEnabled;
         }
-
-        public int CommsFeedbackEnabled { get; }
 
         public override void SetUserAttribute(string attributeId, string attributeValue)
         {
