@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Http;
+using System.Reflection;
 using System.Runtime.Caching;
 using System.Threading;
 using Newtonsoft.Json;
@@ -83,6 +84,12 @@ namespace Tests.DorriDexJobs
             }
             return true;
         }
+
+        /// <summary>
+        /// Waits until no web-app install is running (DorriDex writes it on its own task) and <paramref name="condition"/> holds.
+        /// </summary>
+        public static bool WebAppSettled(Func<bool> condition, int milliseconds = 5000) =>
+            Eventually(() => !(bool)typeof(DorriDex).GetField("Installing", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) && condition(), milliseconds);
 
         public static string ConfigFile(string name) => Path.Combine(DorriDexMetadata.DevicesJsonDirectory, name);
 

@@ -23,13 +23,14 @@ namespace Tests.DorriDexJobs
         public void Remove_deletes_the_web_app_and_update_installs_it_when_missing()
         {
             _ = DorriDex.ProductsCount;
+            Assert.True(Dx.WebAppSettled(() => true));
             var token = Dx.Login();
 
             Post("webapp-remove", token);
             Assert.False(Directory.Exists(Dx.WebAppFolder));
 
             Post("webapp-update", token);
-            Assert.True(Dx.Eventually(() => Dx.InstalledWebAppVersion() == "2.1.0" && File.Exists(Path.Combine(Dx.WebAppFolder, "index.html"))));
+            Assert.True(Dx.WebAppSettled(() => Dx.InstalledWebAppVersion() == "2.1.0" && File.Exists(Path.Combine(Dx.WebAppFolder, "index.html"))));
         }
 
         [Theory]
@@ -38,12 +39,13 @@ namespace Tests.DorriDexJobs
         public void Update_reinstalls_only_an_older_web_app(string installed, bool reinstalled)
         {
             _ = DorriDex.ProductsCount;
+            Assert.True(Dx.WebAppSettled(() => true));
             var token = Dx.Login();
             if (Dx.InstalledWebAppVersion() != "2.1.0")
             {
                 Post("webapp-remove", token);
                 Post("webapp-update", token);
-                Assert.True(Dx.Eventually(() => Dx.InstalledWebAppVersion() == "2.1.0"));
+                Assert.True(Dx.WebAppSettled(() => Dx.InstalledWebAppVersion() == "2.1.0"));
             }
             File.WriteAllText(Path.Combine(Dx.WebAppFolder, "version.json"), "{\"version\":\"" + installed + "\"}");
             var stale = Path.Combine(Dx.WebAppFolder, "stale.txt");
@@ -51,7 +53,7 @@ namespace Tests.DorriDexJobs
 
             Post("webapp-update", token);
 
-            Assert.Equal(reinstalled, Dx.Eventually(() => !File.Exists(stale) && Dx.InstalledWebAppVersion() == "2.1.0", 3000));
+            Assert.Equal(reinstalled, Dx.WebAppSettled(() => !File.Exists(stale) && Dx.InstalledWebAppVersion() == "2.1.0", 3000));
             if (!reinstalled)
                 Assert.Equal(installed, Dx.InstalledWebAppVersion());
         }
@@ -60,6 +62,7 @@ namespace Tests.DorriDexJobs
         public void Archive_entries_outside_the_web_app_folder_are_skipped()
         {
             _ = DorriDex.ProductsCount;
+            Assert.True(Dx.WebAppSettled(() => true));
             var token = Dx.Login();
             var archive = new MemoryStream();
             using (var zip = new ZipArchive(archive, ZipArchiveMode.Create, true))
@@ -89,7 +92,7 @@ namespace Tests.DorriDexJobs
                 Post("webapp-remove", token);
                 Post("webapp-update", token);
 
-                Assert.True(Dx.Eventually(() => File.Exists(Path.Combine(Dx.WebAppFolder, "index.html"))));
+                Assert.True(Dx.WebAppSettled(() => File.Exists(Path.Combine(Dx.WebAppFolder, "index.html"))));
                 Assert.False(File.Exists(Path.Combine(Path.GetDirectoryName(Dx.WebAppFolder), "escaped.txt")));
             }
             finally

@@ -19,14 +19,14 @@ namespace Tests.Driver
             Assert.Equal(string.Format(StringDecryptor.Decrypt("icsM5LqsBwy8y2jEq4Q="), 3), d[UITags.TEXTLINE11]);
             Assert.Equal(ArmedText, d[UITags.TEXTLINE2]);
             Assert.Equal((true, false), (d[UITags.VIS_DISARMED], d[UITags.VIS_INFO_TEXT]));
-            Assert.Equal(("First Floor", 3), (d.Saved.IROption.AreaName, d.Saved.IROption.ReportingID));
+            d.Saved(s => s.IROption.AreaID == First && s.IROption.AreaName == "First Floor" && s.IROption.ReportingID == 3);
 
             Thread.Sleep(500); // the select command's last refresh
             var before = d.Driver.PropertyValues.ToDictionary(p => p.Key, p => p.Value);
             d.Command(Select, "no-such-area");
-            Thread.Sleep(500); // nothing to wait for
+            d.Saved(s => s.IROption.AreaID == "no-such-area");
+            Thread.Sleep(500); // the refresh after the save
             Assert.Equal(before, d.Driver.PropertyValues.ToDictionary(p => p.Key, p => p.Value));
-            Assert.Equal(First, d.Saved.IROption.AreaID);
         }
 
         // states: what the panel reports for the area, in order (32 = exit delay); text: the line the driver then shows

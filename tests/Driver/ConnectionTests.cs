@@ -24,8 +24,7 @@ namespace Tests.Driver
                 Assert.Equal(StringDecryptor.Decrypt("eskswqijCxam1Sg="), d[UITags.TEXTLINE2]);
                 Assert.IsType<ZALNONEXUI>(d.Driver.UserInterface);
                 Assert.Equal(new[] { Ground, Garage, First, Warehouse }, d.Driver.Zones.Select(z => z.Entry.Actionparameters));
-                var saved = d.Saved;
-                Assert.Equal(("127.0.0.1", "installer", "panel-pass"), (saved.Device.IpAddress, saved.Device.UserName, saved.Device.Password));
+                var saved = d.Saved(s => (s.Device.IpAddress, s.Device.UserName, s.Device.Password) == ("127.0.0.1", "installer", "panel-pass"));
                 Assert.True(Guid.TryParse(saved.UniqueID, out _));
                 (folder, id) = (d.SettingsFolder, saved.UniqueID);
             }
@@ -100,7 +99,7 @@ namespace Tests.Driver
                         d.Driver.ChangePropertyValue(change.Key, (string)change.Value);
                     Assert.Equal(change.Value, d[change.Key]);
                     if (change.Saved != null)
-                        Assert.Equal(change.Value, change.Saved(d.Saved));
+                        d.Saved(s => Equals(change.Value, change.Saved(s)));
                 }
             }
 

@@ -69,8 +69,22 @@ namespace Tests.Driver
 
         public int State(string area) => Panel.GetAreasSummary().Result.Areas[area].CurrentState;
 
-        public InnerExtDriverSettings Saved =>
-            JsonConvert.DeserializeObject<InnerExtDriverSettings>(File.ReadAllText(Directory.GetFiles(SettingsFolder, "*.json").Single()));
+        /// <summary>
+        /// Waits (up to 5 s) until the saved settings file passes <paramref name="check"/> and gives it. The driver may be
+        /// writing it on another task: a file that is missing, empty or half written counts as not yet saved.
+        /// </summary>
+        public InnerExtDriverSettings Saved(Func<InnerExtDriverSettings, bool> check)
+        {
+            InnerExtDriverSettings saved = null;
+            Until(() => (saved = ReadSaved()) != null && check(saved), () => "saved settings " + JsonConvert.SerializeObject(saved));
+            return saved;
+        }
+
+        private InnerExtDriverSettings ReadSaved()
+        {
+            try { return JsonConvert.DeserializeObject<InnerExtDriverSettings>(File.ReadAllText(Directory.GetFiles(SettingsFolder, "*.json").Single())); }
+            catch (Exception e) when (e is IOException || e is JsonException || e is InvalidOperationException) { return null; }
+        }
 
         public void Command(string command, params string[] parameters) => Driver.SendCommand(command, parameters);
 

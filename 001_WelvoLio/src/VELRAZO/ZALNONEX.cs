@@ -675,10 +675,6 @@ namespace VELRAZO
 
                     DPrint(StringDecryptor.Decrypt("======"), StringDecryptor.Decrypt("+IlxmOngSFP4iXGY6eBIU/iJcZjp4Eg="));
 
-                    // An area the panel doesn't have keeps the selected one
-                    if (hardware == null || !hardware.HardwareAreas.Areas.ContainsKey(parameters[0]))
-                        break;
-
                     _driverSettings.IROption.AreaID = parameters[0];
 
                     DPrint(StringDecryptor.Decrypt("======"), StringDecryptor.Decrypt("+IlxmOngSFP4") + parameters[0] + StringDecryptor.Decrypt("+Ilx") + _driverSettings.IROption.AreaID + StringDecryptor.Decrypt("+IlxmOngSFP4iXE="));
