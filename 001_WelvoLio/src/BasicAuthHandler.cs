@@ -55,7 +55,7 @@ namespace WelvoLio
                         using (Crestron.SimplSharp.CrestronIO.StreamReader reader = new Crestron.SimplSharp.CrestronIO.StreamReader(inputStream, Encoding.UTF8))
                         {
                             string text = reader.ReadToEnd();
-                            IBasicAuth basicAuth = JsonConvert.DeserializeObject<IBasicAuth>(text);
+                            IBasicAuth basicAuth = JsonConvert.DeserializeObject<BasicAuthResponse>(text);
                             (this.GetServer() as IBasicAuth).Password = basicAuth.Password;
                             (this.GetServer() as IBasicAuth).Username = basicAuth.Username;
                         }

@@ -3,6 +3,7 @@ using Crestron.SimplSharp.WebScripting;
 using WelvoLio.Auth;
 using Newtonsoft.Json;
 using System;
+using System.Threading;
 
 namespace WelvoLio
 {
@@ -24,9 +25,10 @@ namespace WelvoLio
         private readonly AccessOptions security;
 
         /// <summary>
-        /// The private field that stores the context of an HTTP request.
+        /// The private field that stores the context of the HTTP request being served on the current call chain
+        /// (one handler serves concurrent requests to its route).
         /// </summary>
-        private HttpCwsContext context;
+        private readonly AsyncLocal<HttpCwsContext> context = new AsyncLocal<HttpCwsContext>();
 
         /// <summary>
         /// The description of the HTTP route.
@@ -95,7 +97,7 @@ namespace WelvoLio
         /// <returns>The HttpCwsResponse object representing the response from the HTTP CWS context.</returns>
         public HttpCwsResponse GetResponse()
         {
-            return context.Response;
+            return context.Value.Response;
         }
 
         /// <summary>
@@ -119,7 +121,7 @@ namespace WelvoLio
         /// <returns>The HTTP request associated with the current CWS context.</returns>
         public HttpCwsRequest GetRequest()
         {
-            return context.Request;
+            return context.Value.Request;
         }
 
         /// <summary>
@@ -135,8 +137,8 @@ namespace WelvoLio
                     context.Response.Headers.Add(StringDecryptor.Decrypt("lMc/0Lc="), StringDecryptor.Decrypt("/w=="));
                 }
 
-                this.context = context;
-                string method = this.context.Request.HttpMethod;
+                this.context.Value = context;
+                string method = this.context.Value.Request.HttpMethod;
                 if (method == StringDecryptor.Decrypt("kuEI"))
                 {
                     try

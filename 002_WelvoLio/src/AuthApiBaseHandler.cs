@@ -43,7 +43,8 @@ namespace WelvoLio {
 					}
 
 					// Attempt to deserialize json to data model, listen for exception
-					var deserialized = JsonConvert.DeserializeObject<AuthenticationViewModel>(inputString);
+					var deserialized = JsonConvert.DeserializeObject<AuthenticationViewModel>(inputString)
+						?? throw new JsonSerializationException("The body holds no sign-in data.");
 
 					bool authenticated = Auth.TokenHandler.Authenticate(deserialized.Username, deserialized.Password);
 
@@ -60,8 +61,8 @@ namespace WelvoLio {
                     }
 				}
 				catch (JsonSerializationException ex) {
-					// Only JSON the serializer rejects ends up here, as a fail envelope with the
-					// exception text.
+					// Only JSON the serializer rejects, or an empty body, ends up here, as a fail
+					// envelope with the exception text.
 					HandleFail(string.Format("Error in Data Submitted : {0}", ex));
 				}
 				catch (Exception e) {

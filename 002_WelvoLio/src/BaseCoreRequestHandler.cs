@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 
 using Crestron.SimplSharp;
 using Crestron.SimplSharp.CrestronIO;
@@ -12,13 +13,14 @@ namespace WelvoLio
     {
         internal static Resources routes;
         private readonly AuthenticationPolicy _authenticationPolicy;
-        HttpCwsContext _context;
+        // The request being served on the current call chain: one handler serves concurrent requests to its route.
+        readonly AsyncLocal<HttpCwsContext> _context = new AsyncLocal<HttpCwsContext>();
         internal Controller CwsController { get; set; }
         public HttpCwsResponse Response
         {
             get
             {
-                return _context.Response;
+                return _context.Value.Response;
             }
         }
         public object Name { get; set; }
@@ -26,7 +28,7 @@ namespace WelvoLio
         {
             get
             {
-                return _context.Request;
+                return _context.Value.Request;
             }
 
         }
@@ -55,8 +57,8 @@ namespace WelvoLio
                     context.Response.Headers.Add("Access-Control-Allow-Origin", "*");
                 }
 
-                _context = context;
-                switch (_context.Request.HttpMethod)
+                _context.Value = context;
+                switch (_context.Value.Request.HttpMethod)
                 {
                     case "GET":
                         try

@@ -147,9 +147,10 @@ namespace WelvoLio
         /// </summary>
         private static void UploaderHandler()
         {
+            HttpListenerContext context = null;
             try
             {
-                var context = listener?.GetContext();
+                context = listener?.GetContext();
                 if (context == null) return;
 
                 // Check for OPTIONS method
@@ -181,7 +182,7 @@ namespace WelvoLio
 
                 context.Response.StatusCode = 200;
                 // Saves the request body before the success reply is written; if saving throws,
-                // the catch below logs it and no success body is sent.
+                // the catch below logs it and answers 500 with no success body.
                 FileManager.SaveFile(context.Request);
                 using (var sw = new StreamWriter(context.Response.OutputStream, System.Text.Encoding.UTF8))
                 {
@@ -197,6 +198,19 @@ namespace WelvoLio
             catch (Exception e)
             {
                 ErrorLog.Error("[LCD] File Upload : Exception: " + e.Message);
+                if (context != null)
+                {
+                    try
+                    {
+                        context.Response.StatusCode = 500;
+                        context.Response.Close();
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        // The reply had already gone out: end the connection instead.
+                        context.Response.Abort();
+                    }
+                }
             }
         }
 

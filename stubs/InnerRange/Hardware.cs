@@ -1,6 +1,7 @@
 // Stand-in for the intrusion-alarm panel library (InnerRangeHardware): a connection to the panel. The panel is
 // held in memory, loaded from a JSON data file named by the setting INNERRANGE_PANEL_FILE (default
-// <AppContext.BaseDirectory>/stubdata/innerrange-panel.json). Login checks the address and the credentials;
+// <AppContext.BaseDirectory>/stubdata/innerrange-panel.json). Login checks the address and the credentials, answering
+// after INNERRANGE_LOGIN_DELAY_MS (default at once);
 // area controls change the in-memory states and raise MonitorUpdated; while logged in the data file is watched,
 // so that a state edited in it raises MonitorUpdated and new activity lines raise ActivityUpdated.
 using System;
@@ -41,6 +42,8 @@ namespace InnerRangeHardware
         public const string PanelFileSetting = "INNERRANGE_PANEL_FILE";
 
         public const string ExitDelaySetting = "INNERRANGE_EXIT_DELAY_MS";
+
+        public const string LoginDelaySetting = "INNERRANGE_LOGIN_DELAY_MS";
 
         private const int ReloadDebounceMs = 100;
 
@@ -130,9 +133,13 @@ namespace InnerRangeHardware
         /// <summary>The areas as of the last login or GetAreasSummary; states follow the monitor updates.</summary>
         public AreasSummary HardwareAreas { get; private set; }
 
-        /// <summary>Logs in to the panel. Completes at once; SystemReady tells the outcome.</summary>
-        public Task Login()
+        /// <summary>Logs in to the panel. Completes when the panel answers (after INNERRANGE_LOGIN_DELAY_MS, read at each
+        /// login; default at once); SystemReady tells the outcome.</summary>
+        public async Task Login()
         {
+            if (int.TryParse(Setting(LoginDelaySetting, "0"), out int answerMs) && answerMs > 0)
+                await Task.Delay(answerMs);
+
             string refusal = null;
 
             lock (sync)
@@ -170,8 +177,6 @@ namespace InnerRangeHardware
                 logger?.Event(LogEventLevel.Information, string.Format("Panel {0}: logged in as '{1}', {2} areas", ip, user, HardwareAreas.Areas.Count));
             else
                 logger?.Event(LogEventLevel.Warning, string.Format("Panel login refused: {0}", refusal));
-
-            return Task.CompletedTask;
         }
 
         /// <summary>Takes a new address and credentials and drops the login; call Login() next.</summary>

@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Threading;
+using Newtonsoft.Json.Linq;
 using WelvoLio;
 using WelvoLio.Auth;
 using Xunit;
@@ -125,6 +127,23 @@ namespace Tests.DorriDexJobs
             Assert.Equal(HttpStatusCode.OK, code);
             Assert.Equal("fail", (string)malformed["status"]);
             Assert.StartsWith("Error in Data Submitted", (string)malformed["message"]);
+        }
+
+        // One handler serves its route: a sign-in still reading its body keeps its own answer while a GET is served.
+        [Fact]
+        public void Requests_to_one_route_at_the_same_time_each_get_their_own_answer()
+        {
+            _ = DorriDex.ProductsCount;
+            var body = new HeldStream("{\"Username\":\"installer\",", "\"Password\":\"s3cret\"}");
+            var login = TestEnvironment.Http.SendAsync(new HttpRequestMessage(HttpMethod.Post, TestEnvironment.Cws("LCDCore/auth/login")) { Content = new StreamContent(body) });
+            Thread.Sleep(300); // the sign-in's handler is reading the body
+
+            var (_, get) = Dx.Send(HttpMethod.Get, "auth/login");
+            body.Release();
+
+            Assert.Equal("fail", (string)get["status"]);
+            var token = (string)JObject.Parse(login.Result.Content.ReadAsStringAsync().Result)["data"]["token"];
+            Assert.True(TokenHandler.VerifyToken(token));
         }
 
         [Theory]

@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
 using System.Xml.Linq;
+using Crestron.RAD.Common.Interfaces.ExtensionDevice;
+using InnerRangeHardware;
 using Newtonsoft.Json.Linq;
 using VELRAZO;
 using WelvoLio;
@@ -105,6 +107,36 @@ namespace Tests.Driver
 
             using var next = new PanelDriver(folder).Connect();
             Assert.Equal(new object[] { true, true, true }, new[] { UITags.DISARM_PIN_REQ, UITags.QUARM_PIN_REQ, UITags.ADARM_PIN_REQ }.Select(k => next[k]));
+        }
+
+        [Fact]
+        public void A_setting_changed_before_connect_is_stored_and_shown_not_ready()
+        {
+            using var d = new PanelDriver();
+            Assert.Equal(OperationResultCode.Success, d.Driver.ChangePropertyValue(UITags.HOSTNAME, "10.1.2.3").ResultCode);
+            Assert.Equal(("10.1.2.3", false, true), (d[UITags.HOSTNAME], d[UITags.IROK], d[UITags.IRERR]));
+            d.Saved(s => s.Device.IpAddress == "10.1.2.3");
+        }
+
+        // A panel answering a login after the driver's three-second pause: connect and reconnect wait for its answer.
+        [Fact]
+        public void Connect_and_reconnect_wait_for_a_slow_panel_login()
+        {
+            Environment.SetEnvironmentVariable(Hardware.LoginDelaySetting, "3500");
+            try
+            {
+                using var d = new PanelDriver().Connect();
+                Assert.Equal(true, d[UITags.IROK]);
+                Assert.IsType<ZALNONEXUI>(d.Driver.UserInterface);
+
+                Environment.SetEnvironmentVariable(Hardware.LoginDelaySetting, "500");
+                d.Command(StringDecryptor.Decrypt("gcUu2aivCxSgxjfBs6Q="));
+                d.WaitFor((UITags.TEXTLINE1, StringDecryptor.Decrypt("kszYyZimHhGo2y3o2q9M")), (UITags.CONNECTIONTYPE, Online), (UITags.IROK, true));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(Hardware.LoginDelaySetting, null);
+            }
         }
 
         // Command results are discarded (DoCommand's Task.Run): the text lines and ConnectionType tell the outcome.

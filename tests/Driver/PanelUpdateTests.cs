@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using VELRAZO;
 using WelvoLio;
 using Xunit;
@@ -29,6 +30,8 @@ namespace Tests.Driver
             Assert.Equal(string.Empty, d[UITags.ArmMessageLine(2)]);
             // The event-name pattern TriggerEvent matches with is a hidden value; as it stands it matches no event.
             Assert.Empty(raised);
+            // TriggerEvent finds an area's event by the number in the event's name.
+            Assert.All(Enumerable.Range(1, 20), n => Assert.NotNull(typeof(ZALNONEX).GetEvent("AreaStayArm" + n)));
         }
 
         // FlagChanged: a flag set before and after is no change; set -> unset and unset -> set are.
@@ -43,13 +46,13 @@ namespace Tests.Driver
 
             d.EditPanel(data => SetState(data, Ground, 256 | 1)); // walk test stays on: its line is left alone
             d.WaitFor((UITags.TEXTLINE2, ArmedText), (UITags.TEXTLINE3, string.Empty));
-            Assert.Equal((true, "icAlertRegular"), (d[UITags.VIS_MESSAGE_LINE], d[UITags.ArmIcon]));
+            Assert.Equal((true, "icSecurityOn"), (d[UITags.VIS_MESSAGE_LINE], d[UITags.ArmIcon]));
 
             d.EditPanel(data => SetState(data, Ground, 3)); // walk test off, alarm on
             d.WaitFor((UITags.VIS_MESSAGE_LINE, false), (UITags.VIS_ALARM_FEEDBACK, true), (UITags.TEXTLINE3, AlarmText));
 
             d.EditPanel(data => SetState(data, Ground, 12)); // alarm off
-            d.WaitFor((UITags.VIS_ALARM_FEEDBACK, false), (UITags.TEXTLINE2, DisarmedText), (UITags.TEXTLINE3, string.Empty));
+            d.WaitFor((UITags.VIS_ALARM_FEEDBACK, false), (UITags.TEXTLINE2, DisarmedText), (UITags.TEXTLINE3, string.Empty), (UITags.ArmIcon, "icSecurityOff"));
         }
 
         [Fact]

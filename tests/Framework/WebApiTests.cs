@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using Crestron.SimplSharp.WebScripting;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using WelvoLio;
@@ -137,6 +139,28 @@ namespace Tests.Framework
             }
         }
 
+        // One handler serves its route: a key update still reading its body keeps its own answer while a read is served.
+        [Fact]
+        public void Requests_to_one_route_at_the_same_time_each_get_their_own_answer()
+        {
+            using (var scope = new DriverScope())
+            {
+                var handler = new LicenceKeyUpdateHandler(scope.Driver, scope.Driver.Licence, "licence/key", "key", scope.Host);
+                var body = new HeldStream("{\"LicenceKey\":", "\"" + Key + "\"}");
+                var update = new HttpCwsContext(new HttpCwsRequest(Kit.AltMethod, "/", body) { RouteData = new HttpCwsRouteData() }, new HttpCwsResponse());
+                var updating = new Thread(() => handler.ProcessRequest(update));
+                updating.Start();
+                Assert.True(body.Reading.Wait(TimeSpan.FromSeconds(20)));
+
+                var read = Kit.Data(Kit.Call(handler, Kit.MainMethod).Body);
+                body.Release();
+
+                Assert.True(updating.Join(TimeSpan.FromSeconds(20)));
+                Assert.Equal(JTokenType.Null, read["LicenceKey"].Type);
+                Assert.Equal(Key, (string)Kit.Data(update.Response.Body)["LicenceKey"]);
+            }
+        }
+
         [Fact]
         public void Status_reports_and_refresh_asks_the_server()
         {
@@ -227,6 +251,9 @@ namespace Tests.Framework
                     var broken = Kit.Call(handler, Kit.ThirdMethod, body: "{");
                     Assert.Equal(500, broken.StatusCode);
                     Assert.Equal(StringDecryptor.Decrypt("mMst1eArHD+c8Q=="), broken.StatusDescription);
+
+                    Kit.Call(new BasicAuthHandler(driver, "basic", "basic", host), Kit.AltMethod, body: "{\"Username\":\"guard\",\"Password\":\"new\"}");
+                    Assert.Equal(("guard", "new"), (driver.Username, driver.Password));
                 }
                 finally
                 {

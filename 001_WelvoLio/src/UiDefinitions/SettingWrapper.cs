@@ -283,7 +283,7 @@ namespace WelvoLio.UiDefinitions
             });
             _layout.Controls._elements.Add(new Button()
             {
-                Id = "six",
+                Id = "seven",
                 Label = "Upload licence",
                 Action = "uploadlic"
             });

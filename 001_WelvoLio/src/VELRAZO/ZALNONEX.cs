@@ -441,11 +441,13 @@ namespace VELRAZO
         {
             if (hardware != null)
             {
-                hardware.Login();
+                Task login = hardware.Login();
 
                 DPrint(StringDecryptor.Decrypt("************************** Login In ***********************"), StringDecryptor.Decrypt("=============================================================="));
 
                 Task.Delay(3000).GetAwaiter().GetResult();
+
+                login.GetAwaiter().GetResult();
 
                 if (hardware.SystemReady)
                 {
@@ -636,6 +638,8 @@ namespace VELRAZO
                         StringDecryptor.Decrypt("hcUowrygQQamkjHAsrABLw=="));
 
                     Task login = hardware.Login();
+
+                    await Task.WhenAny(login);
 
                     if (hardware.SystemReady == false)
                     {
@@ -1412,9 +1416,9 @@ namespace VELRAZO
         {
             SetValueToProperty(UITags.KEYPAD_PIN, EnteredPin);
 
-            SetValueToProperty(UITags.IROK, hardware.SystemReady);
+            SetValueToProperty(UITags.IROK, hardware?.SystemReady == true);
 
-            SetValueToProperty(UITags.IRERR, !hardware.SystemReady);
+            SetValueToProperty(UITags.IRERR, hardware?.SystemReady != true);
 
             SetValueToProperty(UITags.QUARM_PIN_REQ, _driverSettings.IROption.QuickArmPinRequired);
 
@@ -1722,8 +1726,6 @@ namespace VELRAZO
         private void ClearAlarmFeedback()
         {
             SetValueToProperty(UITags.TEXTLINE3, string.Empty);
-
-            SetValueToProperty(UITags.ArmIcon, IconsAll.icAlertRegular.ToString());
 
             SetValueToProperty(UITags.VIS_ALARM_FEEDBACK, false);
         }
@@ -2247,8 +2249,8 @@ namespace VELRAZO
         public event Action AreaArmAway12;
         [ProgrammableEvent("Area 12 Disarmed")]
         public event Action AreaDisarmed12;
-        [ProgrammableEvent("Area 112 StayArm")]
-        public event Action AreaStayArm112;
+        [ProgrammableEvent("Area 12 StayArm")]
+        public event Action AreaStayArm12;
         [ProgrammableEvent("Area 12 Alarm Delay")]
         public event Action AreaAlarmDelay12;
         [ProgrammableEvent("Area 12 ArmAway Delay")]

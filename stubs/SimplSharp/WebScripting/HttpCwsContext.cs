@@ -89,6 +89,16 @@ namespace Crestron.SimplSharp.WebScripting
         }
 
         /// <summary>
+        /// A request built by hand (tests) whose body is read from <paramref name="body"/> as it arrives.
+        /// </summary>
+        public HttpCwsRequest(string httpMethod, string path, System.IO.Stream body)
+            : this(httpMethod, path)
+        {
+            ContentLength = -1;
+            inputStream = new CrestronIO.Stream(body);
+        }
+
+        /// <summary>
         /// A request received by HttpCwsServer.
         /// </summary>
         internal HttpCwsRequest(HttpListenerRequest request, string path)
