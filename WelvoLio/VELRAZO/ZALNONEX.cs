@@ -1766,8 +1766,7 @@ namespace VELRAZO
 
                 return;
             }
-            var t = this.GetType();
-            EventInfo[] eventInfos = t.GetEvents();
+            EventInfo[] eventInfos = GetType().GetEvents();
 
             for (int i = 0; i < eventInfos.Length; i++)
             {
@@ -1775,11 +1774,11 @@ namespace VELRAZO
 
                 if (Regex.IsMatch(e.Name, regexPattern) && Regex.Match(e.Name, StringDecryptor.Decrypt("icB3")).Value == number.ToString())
                 {
-                    var ddd = this.GetType().GetField(e.Name, BindingFlags.Instance | BindingFlags.NonPublic);
+                    var eventField = this.GetType().GetField(e.Name, BindingFlags.Instance | BindingFlags.NonPublic);
 
-                    var d = ddd?.GetValue(this);
+                    var handler = eventField?.GetValue(this);
 
-                    ((Action)d)?.Invoke();
+                    ((Action)handler)?.Invoke();
 
                     break;
                 }
