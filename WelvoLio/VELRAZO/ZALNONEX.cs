@@ -608,19 +608,19 @@ namespace VELRAZO
 
                     SetConnectionInfo(null, StringDecryptor.Decrypt("h8EtwKG+EV6GwTLRraMCXw=="));
 
-                    InceptionDevice IP = _driverSettings.Device;
+                    InceptionDevice device = _driverSettings.Device;
 
-                    if (IP == null)
+                    if (device == null)
                     {
                         SetErrorInfo
-                            (IP, StringDecryptor.Decrypt("hsEowa2jAl62yynZoO0LEaGEPtDkrwoLu8A="));
+                            (device, StringDecryptor.Decrypt("hsEowa2jAl62yynZoO0LEaGEPtDkrwoLu8A="));
 
                         return new OperationResult(OperationResultCode.Error, StringDecryptor.Decrypt("hsEowa2jAl62yynZoO0LEaGEPtDkrwoLu8A="));
                     }
-                    else if (string.IsNullOrEmpty(IP.UserName) || string.IsNullOrEmpty(IP.Password))
+                    else if (string.IsNullOrEmpty(device.UserName) || string.IsNullOrEmpty(device.Password))
                     {
                         SetErrorInfo
-                            (IP, StringDecryptor.Decrypt(""));
+                            (device, StringDecryptor.Decrypt(""));
 
                         return new OperationResult(OperationResultCode.Error, StringDecryptor.Decrypt(""));
                     }
@@ -647,12 +647,12 @@ namespace VELRAZO
                         if (login.Exception != null)
                         {
                             SetErrorInfo
-                                (IP, login.Exception.ToString(), StringDecryptor.Decrypt("gcw5laeiCxCwxyjcq6NFHbrRMNHkowoK9cY5laeiCxCwxyjQoO1E"));
+                                (device, login.Exception.ToString(), StringDecryptor.Decrypt("gcw5laeiCxCwxyjcq6NFHbrRMNHkowoK9cY5laeiCxCwxyjQoO1E"));
                         }
                         else
                         {
                             SetErrorInfo
-                                (IP, StringDecryptor.Decrypt("lssy26GuERe6ynzzpaQJG7E="), StringDecryptor.Decrypt("gcw5laeiCxCwxyjcq6NFHbrRMNHkowoK9cY5laeiCxCwxyjQoO1E"));
+                                (device, StringDecryptor.Decrypt("lssy26GuERe6ynzzpaQJG7E="), StringDecryptor.Decrypt("gcw5laeiCxCwxyjcq6NFHbrRMNHkowoK9cY5laeiCxCwxyjQoO1E"));
                         }
 
                         return new OperationResult(OperationResultCode.Error, string.Empty);
@@ -663,7 +663,7 @@ namespace VELRAZO
 
                         UpdateUserAttributes();
 
-                        IP.IsConnected = true;
+                        device.IsConnected = true;
 
                         SaveDriverSettings();
 
