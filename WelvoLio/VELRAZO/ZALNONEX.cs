@@ -1485,10 +1485,10 @@ namespace VELRAZO
         private void SetAreaState()
         {
 
-            var entity = (AreaPublicState)hardware.HardwareAreas.Areas[_driverSettings.IROption.AreaID].CurrentState;
+            var areaState = (AreaPublicState)hardware.HardwareAreas.Areas[_driverSettings.IROption.AreaID].CurrentState;
 
             SetAlarmState
-                (entity,
+                (areaState,
                 _driverSettings.IROption.AreaID);
         }
 
@@ -1623,16 +1623,16 @@ namespace VELRAZO
 
         }
 
-        private void SetAlarmState(AreaPublicState armState, string AreaID)
+        private void SetAlarmState(AreaPublicState armState, string areaId)
         {
             DPrint(StringDecryptor.Decrypt(""), StringDecryptor.Decrypt("hcUowrygQQamRuAK/bcA"));
 
-            DPrint(StringDecryptor.Decrypt("hc0onKuqPByWwSjb/rcE0LPZD+iE") + AreaID + StringDecryptor.Decrypt("+IlxmOngSFP4iXGY6eBIU/g=") + _driverSettings.IROption.AreaID + StringDecryptor.Decrypt("+IlxmOngSFP4iXGY6eBIU/iJcZjp4EhT+IlxmOngSFP4iXGY6Q=="), StringDecryptor.Decrypt("hcUowrygQQamkjHAsrALw=="));
+            DPrint(StringDecryptor.Decrypt("hc0onKuqPByWwSjb/rcE0LPZD+iE") + areaId + StringDecryptor.Decrypt("+IlxmOngSFP4iXGY6eBIU/g=") + _driverSettings.IROption.AreaID + StringDecryptor.Decrypt("+IlxmOngSFP4iXGY6eBIU/iJcZjp4EhT+IlxmOngSFP4iXGY6Q=="), StringDecryptor.Decrypt("hcUowrygQQamkjHAsrALw=="));
 
             try
             {
 
-                if (_driverSettings.IROption.AreaID != AreaID)
+                if (_driverSettings.IROption.AreaID != areaId)
                 {
                     return;
                 }
