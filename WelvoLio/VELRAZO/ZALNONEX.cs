@@ -1555,7 +1555,7 @@ namespace VELRAZO
                 return;
             }
 
-            if (((int)arm & (int)AreaPublicState.Alarm) == (int)AreaPublicState.Alarm)
+            if ((arm & AreaPublicState.Alarm) == AreaPublicState.Alarm)
             {
                 if (FlagChanged(AreaPublicState.Alarm, reportingID.Value, state) || firstSet)
                 {
@@ -1569,7 +1569,7 @@ namespace VELRAZO
                 ClearAlarmFeedback();
             }
 
-            if (((int)arm & (int)AreaPublicState.StayArmed) == (int)AreaPublicState.StayArmed)
+            if ((arm & AreaPublicState.StayArmed) == AreaPublicState.StayArmed)
             {
                 if (FlagChanged(AreaPublicState.StayArmed, reportingID.Value, state) || firstSet)
                 {
@@ -1579,7 +1579,7 @@ namespace VELRAZO
 
 
 
-            if (((int)arm & (int)AreaPublicState.ArmReady) == (int)AreaPublicState.ArmReady)
+            if ((arm & AreaPublicState.ArmReady) == AreaPublicState.ArmReady)
             {
                 if (FlagChanged(AreaPublicState.ArmReady, reportingID.Value, state) || firstSet)
                 {
@@ -1587,7 +1587,7 @@ namespace VELRAZO
                 }
             }
 
-            if (((int)arm & (int)AreaPublicState.SleepArmed) == (int)AreaPublicState.SleepArmed)
+            if ((arm & AreaPublicState.SleepArmed) == AreaPublicState.SleepArmed)
             {
                 if (FlagChanged(AreaPublicState.SleepArmed, reportingID.Value, state) || firstSet)
                 {
@@ -1601,7 +1601,7 @@ namespace VELRAZO
                                 StringDecryptor.Decrypt("gck44ZSLFxm5lw=="),
                                StringDecryptor.Decrypt("gck44ZSLFxm5lw=="));
 
-                if (((int)arm & (int)AreaPublicState.WalkTestActive) == (int)AreaPublicState.WalkTestActive)
+                if ((arm & AreaPublicState.WalkTestActive) == AreaPublicState.WalkTestActive)
                 {
                     SetValueToProperty(UITags.MESSAGE, string.Empty);
 
@@ -1637,7 +1637,7 @@ namespace VELRAZO
                     return;
                 }
 
-                if (((int)armState & (int)AreaPublicState.Armed) == (int)AreaPublicState.Armed)
+                if ((armState & AreaPublicState.Armed) == AreaPublicState.Armed)
                 {
                     string message = string.Empty;
 
@@ -1647,28 +1647,28 @@ namespace VELRAZO
 
                     SetValueToProperty(UITags.ArmIcon, IconsAll.icSecurityOn.ToString());
 
-                    if (((int)armState & (int)AreaPublicState.StayArmed) == (int)AreaPublicState.StayArmed)
+                    if ((armState & AreaPublicState.StayArmed) == AreaPublicState.StayArmed)
                     {
                         DPrint(StringDecryptor.Decrypt(""), StringDecryptor.Decrypt("hcUowrygQQamRuAK/bcA"));
   
                         message = StringDecryptor.Decrypt("kNw/0LS5DBHQzzHLsKE=");
                     }
 
-                    if (((int)armState & (int)AreaPublicState.Disarmed) == (int)AreaPublicState.Disarmed)
+                    if ((armState & AreaPublicState.Disarmed) == AreaPublicState.Disarmed)
                     {
                         DPrint(StringDecryptor.Decrypt("hcc2zZqgWkmVxhexsqwDLti"), StringDecryptor.Decrypt("=================================hcUowrygQQamRuAK/bcA============="));
 
                         message = StringDecryptor.Decrypt("hNE11q/tCCmrwQ==");
                     }
 
-                    if (((int)armState & (int)AreaPublicState.SleepArmed) == (int)AreaPublicState.SleepArmed)
+                    if ((armState & AreaPublicState.SleepArmed) == AreaPublicState.SleepArmed)
                     {
                         DPrint(StringDecryptor.Decrypt("hcc2zZqgWkmVxhexsqwDLhef4fYBXjgDJ7O4GJ+3cg=="), StringDecryptor.Decrypt("=============================================================="));
 
                         message = StringDecryptor.Decrypt("l8EzxayiCxGwsQASOKk=");
                     }
 
-                    if (((int)armState & (int)AreaPublicState.EntryDelay) == (int)AreaPublicState.EntryDelay)
+                    if ((armState & AreaPublicState.EntryDelay) == AreaPublicState.EntryDelay)
                     {
                         message = StringDecryptor.Decrypt("i+Eywba0IRu5xSU=");
 
@@ -1693,7 +1693,7 @@ namespace VELRAZO
 
                     SetValueToProperty(UITags.ArmIcon, IconsAll.icSecurityOff.ToString());
 
-                    if (((int)armState & (int)AreaPublicState.ExitDelay) == (int)AreaPublicState.ExitDelay)
+                    if ((armState & AreaPublicState.ExitDelay) == AreaPublicState.ExitDelay)
                     {
                         SetValueToProperty(UITags.TEXTLINE3, StringDecryptor.Decrypt("i+Ek3LCJABK03Q=="));
 
