@@ -9,13 +9,13 @@ namespace WelvoLio.UiDefinitions
         private readonly bool _hardwareRequired;
         private readonly bool _homeButton;
         private readonly bool _licencebutton;
-        private readonly string _passwordlabel = "";
-        private readonly string _licencelabel = "";
+        private readonly string _hardwarePageId = "";
+        private readonly string _licencePageId = "";
         public readonly string MainPageID = "mMU125SsAhs=";
         public readonly string PasswordPageID = "";
 
         private readonly string
-            _invalidlicencelabel = "";
+            _settingsPageId = "";
 
         /// <summary>
         ///     Construct the Main UI for an IP or IR Device
@@ -59,7 +59,7 @@ namespace WelvoLio.UiDefinitions
                     mainlayout.Controls._elements.Add(element);
             //get some settings buttons & layouts
 
-            var settings = new SettingWrapper(_driverItems, _passwordlabel, _licencelabel, _invalidlicencelabel,
+            var settings = new SettingWrapper(_driverItems, _hardwarePageId, _licencePageId, _settingsPageId,
                 PasswordPageID, _hardwareRequired, _licencebutton, _homeButton);
 
             //add the settings items to align with the settings amendments to layout, alerts and translations
@@ -162,7 +162,7 @@ namespace WelvoLio.UiDefinitions
         public void UILicenceNotActivated()
         {
             activateMainFunctions();
-            SetTileNavigation(_licencelabel);
+            SetTileNavigation(_licencePageId);
         }
 
         private void activateMainFunctions()
@@ -184,7 +184,7 @@ namespace WelvoLio.UiDefinitions
         private bool _hardwareRequired;
         private bool _homeButton;
         private bool _licencebutton;
-        private readonly string _licencelabel = "";
+        private readonly string _licencePageId = "";
         public readonly string MainPageID = "mMU125SsAhs=";
         public readonly string PasswordPageID = "";
 
@@ -259,7 +259,7 @@ namespace WelvoLio.UiDefinitions
         public void UILicenceNotActivated()
         {
             activateMainFunctions();
-            SetTileNavigation(_licencelabel);
+            SetTileNavigation(_licencePageId);
         }
 
         private void activateMainFunctions()
