@@ -33,7 +33,7 @@ namespace WelvoLio.UiDefinitions
             Ui.Tile.Secondaryicon = "";
             Ui.Tile.Status = "";
             Ui.Tile.Action = "";
-            Ui.Tile.Navigation = "" + MainPageID;
+            Ui.Tile.Navigation = MainPageID;
 
             Showhometile(false);
             Showroomtile(true);
@@ -41,7 +41,7 @@ namespace WelvoLio.UiDefinitions
 
             mainlayout = new Layout
             {
-                Id = "mMU125SsAhs=",
+                Id = MainPageID,
                 Title = "",
                 Isdefaultlayout = "9tAuwKE=",
                 Controls = new Controls()
@@ -102,7 +102,7 @@ namespace WelvoLio.UiDefinitions
             Ui.Tile.Secondaryicon = "";
             Ui.Tile.Status = "";
             Ui.Tile.Action = "";
-            Ui.Tile.Navigation = "" + MainPageID;
+            Ui.Tile.Navigation = MainPageID;
 
             Showhometile(false);
             Showroomtile(true);
@@ -110,7 +110,7 @@ namespace WelvoLio.UiDefinitions
 
             mainlayout = new Layout
             {
-                Id = "mMU125SsAhs=",
+                Id = MainPageID,
                 Title = "",
                 Isdefaultlayout = "9tAuwKE=",
                 Controls = new Controls()
@@ -200,7 +200,7 @@ namespace WelvoLio.UiDefinitions
             Ui.Tile.Secondaryicon = "";
             Ui.Tile.Status = "";
             Ui.Tile.Action = "";
-            Ui.Tile.Navigation = "" + MainPageID;
+            Ui.Tile.Navigation = MainPageID;
 
             Showhometile(false);
             Showroomtile(true);
@@ -208,7 +208,7 @@ namespace WelvoLio.UiDefinitions
 
             mainlayout = new Layout
             {
-                Id = "mMU125SsAhs=",
+                Id = MainPageID,
                 Title = "",
                 Isdefaultlayout = "9tAuwKE=",
                 Controls = new Controls()
