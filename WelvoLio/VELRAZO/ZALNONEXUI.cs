@@ -11,17 +11,17 @@ namespace VELRAZO
     /// </summary>
     public class ZALNONEXUI : ABaseEmptyUI
     {
-        public ZALNONEXUI(InnerExtDriverSettings s, ZALNONEX d, ArmMessages m, List<zonesUI> z)
+        public ZALNONEXUI(InnerExtDriverSettings settings, ZALNONEX driver, ArmMessages armMessages, List<zonesUI> areas)
         {
             // Area controls or the hint to select an area, until the driver changes them
 
-            bool areaSelected = !string.IsNullOrEmpty(s?.IROption?.AreaID);
+            bool areaSelected = !string.IsNullOrEmpty(settings?.IROption?.AreaID);
 
-            d.SetValueToProperty(UITags.VIS_DISARMED, areaSelected);
+            driver.SetValueToProperty(UITags.VIS_DISARMED, areaSelected);
 
-            d.SetValueToProperty(UITags.VIS_INFO_TEXT, !areaSelected);
+            driver.SetValueToProperty(UITags.VIS_INFO_TEXT, !areaSelected);
 
-            d.ModuleCommit();
+            driver.ModuleCommit();
 
             // Connection and state of the selected area
 
@@ -94,11 +94,11 @@ namespace VELRAZO
                 Label = "Areas"
             });
 
-            if (z != null)
+            if (areas != null)
             {
-                foreach (zonesUI zone in z)
+                foreach (zonesUI area in areas)
                 {
-                    _mainpageElements.Add(zone.Entry);
+                    _mainpageElements.Add(area.Entry);
                 }
             }
 
@@ -188,7 +188,7 @@ namespace VELRAZO
 
             // Activity messages of the selected area
 
-            if (m != null && m.Count > 0)
+            if (armMessages != null && armMessages.Count > 0)
             {
                 _mainpageElements.Add(new Subheader
                 {
@@ -197,7 +197,7 @@ namespace VELRAZO
                     Visible = UITags.VIS_ARM_MESSAGES
                 });
 
-                for (int i = 1; i <= m.Count; i++)
+                for (int i = 1; i <= armMessages.Count; i++)
                 {
                     _mainpageElements.Add(new Textdisplay
                     {

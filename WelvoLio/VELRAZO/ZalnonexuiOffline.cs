@@ -9,7 +9,7 @@ namespace VELRAZO
     /// </summary>
     public class ZalnonexuiOffline : ABaseEmptyUI
     {
-        public ZalnonexuiOffline(InnerExtDriverSettings s, ZALNONEX d)
+        public ZalnonexuiOffline(InnerExtDriverSettings settings, ZALNONEX driver)
         {
             _mainpageElements.Add(new Textdisplay
             {
@@ -25,7 +25,7 @@ namespace VELRAZO
             {
                 Id = UIExtentions.genUniqueID(),
                 Title = "Panel not reachable",
-                Line1Label = string.IsNullOrEmpty(s?.Device?.IpAddress) ? "No panel address set" : "Panel address: " + s.Device.IpAddress,
+                Line1Label = string.IsNullOrEmpty(settings?.Device?.IpAddress) ? "No panel address set" : "Panel address: " + settings.Device.IpAddress,
                 Line2Label = "Check the host name, user name and password, then press Reconnect",
                 Visible = "true"
             });
