@@ -63,25 +63,25 @@ namespace WelvoLio
     {
         internal CwsServerHost Routes;
         private IWelvoLio _driver;
-        public AuthRouteRegistrar(CwsServerHost a, IWelvoLio driver)
+        public AuthRouteRegistrar(CwsServerHost server, IWelvoLio driver)
         {
-            Routes = a;
+            Routes = server;
             SetCommon(driver);
-            System.Type[] attrs = GetCommon().GetType().GetInterfaces();
+            System.Type[] interfaces = GetCommon().GetType().GetInterfaces();
 
-            if (attrs.Any(c => c == typeof(IOpenAuth)))
+            if (interfaces.Any(c => c == typeof(IOpenAuth)))
             {
                 AccessOptions openAuthOptions = new AccessOptions();
                 openAuthOptions.SetSecondAccessRequired(true);
-                Routes.AddRoute(new AuthResponseHandler<IOpenAuth, OAuthResponse>(GetCommon(), DriversCommonMetadata.appJsonMimeType, StringDecryptor.Decrypt("mtQ524W4ERY="), a, openAuthOptions));
+                Routes.AddRoute(new AuthResponseHandler<IOpenAuth, OAuthResponse>(GetCommon(), DriversCommonMetadata.appJsonMimeType, StringDecryptor.Decrypt("mtQ524W4ERY="), server, openAuthOptions));
 
                 AccessOptions oauthPageOptions = new AccessOptions();
                 oauthPageOptions.SetSecondAccessRequired(true);
-                Routes.AddRoute(new OpenAuthHandler(GetCommon(), DriversCommonMetadata.appJsonMimeType, DriversCommonMetadata.oauthbase + String.Format(DriversCommonMetadata.OAuthquerystring, String.Empty), a, oauthPageOptions));
+                Routes.AddRoute(new OpenAuthHandler(GetCommon(), DriversCommonMetadata.appJsonMimeType, DriversCommonMetadata.oauthbase + String.Format(DriversCommonMetadata.OAuthquerystring, String.Empty), server, oauthPageOptions));
             }
-            if (attrs.Any(c => c == typeof(IBasicAuth)))
+            if (interfaces.Any(c => c == typeof(IBasicAuth)))
             {
-                Routes.AddRoute(new AuthResponseHandler<IBasicAuth, BasicAuthResponse>(GetCommon(), DriversCommonMetadata.appJsonMimeType, StringDecryptor.Decrypt("l8Uv3KeMEAq9"), a, null));
+                Routes.AddRoute(new AuthResponseHandler<IBasicAuth, BasicAuthResponse>(GetCommon(), DriversCommonMetadata.appJsonMimeType, StringDecryptor.Decrypt("l8Uv3KeMEAq9"), server, null));
             }
         }
 
