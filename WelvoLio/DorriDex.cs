@@ -56,7 +56,7 @@ namespace WelvoLio
         private static FileSystemWatcher filewatcher;
         private static FileSystemWatcher devicesfilewatcher;
         private static MemoryCache memCache;
-        private static CacheItemPolicy cacheItemPolicyForLoggingFile;
+        private static CacheItemPolicy cacheItemPolicyForLocationsFile;
         private static CacheItemPolicy cacheItemPolicyForDeviceFile;
 
         public static int ProductsCount { get { return _products.Count; } }
@@ -90,9 +90,9 @@ namespace WelvoLio
             // locations event and a devices event for files with the same name would share one
             // entry.
             memCache = MemoryCache.Default; //initialize memory cache
-            cacheItemPolicyForLoggingFile = new CacheItemPolicy
+            cacheItemPolicyForLocationsFile = new CacheItemPolicy
             {
-                RemovedCallback = RemovedCallbackLogging
+                RemovedCallback = RemovedCallbackLocations
             };
             cacheItemPolicyForDeviceFile = new CacheItemPolicy
             {
@@ -323,9 +323,9 @@ namespace WelvoLio
         {
             // The shared policy is updated before each add, so the expiry of a new entry counts
             // from its own first event.
-            cacheItemPolicyForLoggingFile.AbsoluteExpiration = DateTimeOffset.Now.AddMilliseconds(500.0);
+            cacheItemPolicyForLocationsFile.AbsoluteExpiration = DateTimeOffset.Now.AddMilliseconds(500.0);
 
-            memCache.AddOrGetExisting(e.Name, e, cacheItemPolicyForLoggingFile);
+            memCache.AddOrGetExisting(e.Name, e, cacheItemPolicyForLocationsFile);
         }
 
         private static void devicesWatcherOnChanged(object sender, FileSystemEventArgs e)
@@ -354,7 +354,7 @@ namespace WelvoLio
                 UpdateCHInfo();
         }
 
-        private static void RemovedCallbackLogging(CacheEntryRemovedArguments arguments)
+        private static void RemovedCallbackLocations(CacheEntryRemovedArguments arguments)
         {
             if (arguments.RemovedReason != CacheEntryRemovedReason.Expired)
                 return;
