@@ -261,7 +261,7 @@ namespace WelvoLio
         public static void Init()
         {
             VerifyWebapp();
-            UpdateContext();
+            UpdateLocations();
             UpdateDevices();
             GatherLcDevicesFromConfig();
 
@@ -359,7 +359,7 @@ namespace WelvoLio
             if (arguments.RemovedReason != CacheEntryRemovedReason.Expired)
                 return;
 
-            UpdateContext();
+            UpdateLocations();
         }
 
         /// <summary>
@@ -483,7 +483,7 @@ namespace WelvoLio
 
         #region Context Builders
 
-        private static void UpdateContext()
+        private static void UpdateLocations()
         {
             if (File.Exists(Path.Combine(DorriDexMetadata.LocationsJsonDirectory, DorriDexMetadata.LocationsJsonFilename)))
             {
