@@ -458,8 +458,7 @@ namespace WelvoLio
         /// </summary>
         private static async Task UpdateDriverWebMetaData(LCdriver driver)
         {
-           var temp = await LicenceTools.GetAllVersionInfo(driver.ProductId);
-           driver.VersionInfo = temp;
+           driver.VersionInfo = await LicenceTools.GetAllVersionInfo(driver.ProductId);
         }
 
         /// <summary>
@@ -495,9 +494,8 @@ namespace WelvoLio
         {
             if (File.Exists(Path.Combine(DorriDexMetadata.DevicesJsonDirectory, DorriDexMetadata.DevicesJsonFilename)))
             {
-                dynamic temp = JsonConvert.DeserializeObject<object>(FileControl.readFile(Path.Combine(DorriDexMetadata.DevicesJsonDirectory, DorriDexMetadata.DevicesJsonFilename)));
-                var c = Parsers.ParseDevices(temp);
-                SystemDevices = c;
+                dynamic devicesJson = JsonConvert.DeserializeObject<object>(FileControl.readFile(Path.Combine(DorriDexMetadata.DevicesJsonDirectory, DorriDexMetadata.DevicesJsonFilename)));
+                SystemDevices = Parsers.ParseDevices(devicesJson);
             }
         }
 
