@@ -729,13 +729,13 @@ namespace WelvoLio
             if (instanceID != null && _drivers.ContainsKey(instanceID))
             {
                 var productID = _drivers[instanceID].ProductId;
-                var driverID = _drivers[instanceID].InstanceID;
+                var storedInstanceID = _drivers[instanceID].InstanceID;
                 _drivers.TryRemove(instanceID, out _);
 
                 if (productID != null && _products.ContainsKey(productID))
                 {
-                    if (driverID != null && _products[productID].Instances.ContainsKey(driverID))
-                        _products[productID]._instancebacker.TryRemove(driverID, out _);
+                    if (storedInstanceID != null && _products[productID].Instances.ContainsKey(storedInstanceID))
+                        _products[productID]._instancebacker.TryRemove(storedInstanceID, out _);
 
                     if (_products[productID]._instancebacker.Count == 0)
                         _products.TryRemove(productID, out _);
