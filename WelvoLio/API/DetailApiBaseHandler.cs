@@ -23,8 +23,8 @@ internal class DetailApiBaseHandler : BaseCoreRequestHandler
         Response.ContentType = "application/json";
 
         LCdriver desiredInstance = null;
-        IEnumerable<LCdriver> overSitedInstance = null;
-        var resultCwp = DorriDex.products?.Values.ToList();
+        IEnumerable<LCdriver> productInstances = null;
+        var productList = DorriDex.products?.Values.ToList();
 
         if (DorriDex.Platform == "CrestronHome")
             DorriDex.UpdateCHInfo();
@@ -34,7 +34,7 @@ internal class DetailApiBaseHandler : BaseCoreRequestHandler
             Response.StatusCode = 200;
             var instanceId = Request.RouteData.Values["data"].ToString();
 
-            desiredInstance = resultCwp?
+            desiredInstance = productList?
                 .FirstOrDefault(x =>
                     x.Instances?.Values.FirstOrDefault(y => y.InstanceID == instanceId) != null)?.Instances?.Values
                 .FirstOrDefault(x => x.InstanceID == instanceId);
@@ -46,7 +46,7 @@ internal class DetailApiBaseHandler : BaseCoreRequestHandler
             Response.StatusCode = 200;
             var productId = Request.RouteData.Values["data"].ToString();
 
-            overSitedInstance = resultCwp?.FirstOrDefault(x => x.ProductId == productId)?.Instances?.Values
+            productInstances = productList?.FirstOrDefault(x => x.ProductId == productId)?.Instances?.Values
                 .Where(x => x.ProductId == productId);
         }
 
@@ -62,12 +62,12 @@ internal class DetailApiBaseHandler : BaseCoreRequestHandler
 
 
 
-        if (overSitedInstance != null)
+        if (productInstances != null)
         {
             Response.Write(JsonConvert.SerializeObject(new JsendResponse
             {
                 Status = Apistatus.success,
-                Data = overSitedInstance
+                Data = productInstances
             }, Formatting.Indented), true);
             return;
         }
