@@ -32,8 +32,7 @@ namespace WelvoLio
         {
             try
             {
-                var locations = JsonConvert.DeserializeObject<Locations>(filestring);
-                return locations;
+                return JsonConvert.DeserializeObject<Locations>(filestring);
             }
             catch (Exception e) { CrestronConsole.PrintLine("Error in LC Core Parsing -- {0}", e.Message); }
 
@@ -50,10 +49,10 @@ namespace WelvoLio
             {
                 List<Device> devices = new List<Device>();
 
-                foreach (var Devices in obj.Devices)
+                foreach (var entry in obj.Devices)
                 {
-                    string devicename = Devices.Name;
-                    JToken device = Devices.Value;
+                    string devicename = entry.Name;
+                    JToken device = entry.Value;
                     // Newtonsoft reference metadata keys sit beside the real entries and are not
                     // devices, so they are skipped.
                     if ((devicename != "$id") && (devicename != "$type"))
@@ -68,7 +67,7 @@ namespace WelvoLio
             return null;
         }
 
-        private static void ParseDevice(dynamic device, ref List<Device> e)
+        private static void ParseDevice(dynamic device, ref List<Device> devices)
         {
             Device deviceObj = new Device();
 
@@ -98,10 +97,10 @@ namespace WelvoLio
 
             // A device is added even if none of its known fields were present, so its members may
             // stay at their defaults.
-            e.Add(deviceObj);
+            devices.Add(deviceObj);
         }
 
-        private static void ParseDriverInformation(dynamic driverInfo, ref Device e)
+        private static void ParseDriverInformation(dynamic driverInfo, ref Device device)
         {
             Device.DriverInfo info = new Device.DriverInfo();
             var info_type = typeof(Device.DriverInfo);
@@ -126,10 +125,10 @@ namespace WelvoLio
                 }
             }
 
-            e.DriverInformation = info;
+            device.DriverInformation = info;
         }
 
-        private static void ParseUserAttributes(dynamic attributes, ref Device e)
+        private static void ParseUserAttributes(dynamic attributes, ref Device device)
         {
             List<Device.UserAttribute> user_attributes = new List<Device.UserAttribute>();
 
@@ -159,7 +158,7 @@ namespace WelvoLio
 
                 user_attributes.Add(ua);
             }
-            e.UserAttributes = user_attributes;
+            device.UserAttributes = user_attributes;
         }
     }
 }
