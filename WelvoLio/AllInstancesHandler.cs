@@ -31,8 +31,8 @@ namespace WelvoLio
             // This flattens each product's Instances and keeps only the values. For example, two
             // products with 2 and 3 instances give 5 entries.
             response.AddRange(DorriDex.products?.Values.ToList()
-                .SelectMany(products => products.Instances, 
-                (products, instance) => instance.Value)); //LCdriver
+                .SelectMany(product => product.Instances, 
+                (product, instance) => instance.Value)); //LCdriver
 
             // The Crestron Home refresh runs after the list is built and before it is serialized.
             if (DorriDex.Platform == "CrestronHome")
