@@ -8,8 +8,8 @@ namespace WelvoLio
 {
 	internal sealed class LicenceKeyUpdateHandler : DriverHttpHandler
 	{
-		internal LicenceKeyUpdateHandler(IWelvoLio a, Licence b, string c, string d, CwsServerHost e, AccessOptions f = null)
-			: base(a, b, c, d, e, f)
+		internal LicenceKeyUpdateHandler(IWelvoLio driver, Licence licence, string route, string description, CwsServerHost server, AccessOptions options = null)
+			: base(driver, licence, route, description, server, options)
 		{
 		}
 		protected override void HandleMainMethod()
