@@ -50,9 +50,8 @@ namespace WelvoLio
 			SilverID = StringDecryptor.Decrypt("hu0Q44GfLjuMiQ==") + featureCollectionSku;
 			this.driverLicence = driverLicence;
 
-			var licencedPath = new AccessOptions();
-			licencedPath.SetAltAccessRequired(false);
-			var options = licencedPath;
+			var options = new AccessOptions();
+			options.SetAltAccessRequired(false);
 
 			ConfigApi.AddConfigItem(new FeatureMapHandler(Features, Driver, StringDecryptor.Decrypt("tssy062qShiwxSjAtqgW"), "ListLCFeatures", Router, options));
 			ConfigApi.AddConfigItem(new SilverUnlockHandler(this, Driver, this.driverLicence, "Licencing/Driver/", "ListLCFeaturesWithHash", Router, options));
@@ -190,9 +189,8 @@ namespace WelvoLio
 
 				Features.Add(featureSku, silverFeature);
 
-				var licencedPath = new AccessOptions();
-				licencedPath.SetAltAccessRequired(false);
-				var options = licencedPath;
+				var options = new AccessOptions();
+				options.SetAltAccessRequired(false);
 
 				ConfigApi.AddConfigItem(new FeatureUnlockHandler(silverFeature, Driver, driverLicence,
 					StringDecryptor.Decrypt("tssy062qShiwxSjAtqhKC7vIM9av4g==") + featureSku,
@@ -217,9 +215,8 @@ namespace WelvoLio
 
 				Features.Add(featureSku, silverFeature);
 
-				var licencedPath = new AccessOptions();
-				licencedPath.SetAltAccessRequired(false);
-				var options = licencedPath;
+				var options = new AccessOptions();
+				options.SetAltAccessRequired(false);
 
 				ConfigApi.AddConfigItem(new FeatureUnlockHandler(silverFeature, Driver, driverLicence,
 					StringDecryptor.Decrypt("tssy062qShiwxSjAtqhKC7vIM9av4g==") + featureSku,
