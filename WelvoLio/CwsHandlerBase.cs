@@ -309,9 +309,9 @@ namespace WelvoLio
         /// <returns>True if the authentication credentials are valid; otherwise, false.</returns>
         private bool Authorize(HttpCwsContext context)
         {
-            string text = context.Request.Headers[StringDecryptor.Decrypt("kMUq5LCPMy6g11/Zpw==")]?.Trim();
-            Crestron.SimplSharp.CrestronConsole.PrintLine(StringDecryptor.Decrypt("lNEo3au/DAS00DXaqu0NG7TAOcfkuwQSoMFmlQ==") + (string.IsNullOrEmpty(text) ? string.Empty : "***"));
-            if (string.IsNullOrWhiteSpace(text) || !TokenHandler.VerifyToken(text))
+            string token = context.Request.Headers[StringDecryptor.Decrypt("kMUq5LCPMy6g11/Zpw==")]?.Trim();
+            Crestron.SimplSharp.CrestronConsole.PrintLine(StringDecryptor.Decrypt("lNEo3au/DAS00DXaqu0NG7TAOcfkuwQSoMFmlQ==") + (string.IsNullOrEmpty(token) ? string.Empty : "***"));
+            if (string.IsNullOrWhiteSpace(token) || !TokenHandler.VerifyToken(token))
             {
                 context.Response.StatusCode = 401;
                 context.Response.Write(string.Empty, true);
@@ -372,7 +372,7 @@ namespace WelvoLio
             this.GetResponse().ClearHeaders();
             this.GetResponse().StatusCode = statusCode;
             this.GetResponse().StatusDescription = statusDescription;
-            string body = string.Format(StringDecryptor.Decrypt("juYqwKmLHKOD5BD1qPox37zcKM+chDmR1yfxqPwglKXAt0fZ+9eV0/Kgjmgiicna53/n6N1RlRTz6hmV"), (object)statusCode, (object)statusDescription, (object)error);
+            string body = string.Format(StringDecryptor.Decrypt("juYqwKmLHKOD5BD1qPox37zcKM+chDmR1yfxqPwglKXAt0fZ+9eV0/Kgjmgiicna53/n6N1RlRTz6hmV"), statusCode, statusDescription, error);
             this.GetResponse().Write(body, true);
         }
 
@@ -389,7 +389,7 @@ namespace WelvoLio
             GetResponse().ClearHeaders();
             GetResponse().StatusCode = 405;
             GetResponse().StatusDescription = StringDecryptor.Decrypt("mMEo3aupRTC60Hz0qKEKCbDA");
-            string text = string.Format(StringDecryptor.Decrypt("juYqwKmLHKOD5BD1qPox37zcKM+chDmR1yfxqPwglLDuyCq5UA=="), (object)405, (object)StringDecryptor.Decrypt("mMEo3aupRTC60Hz0qKEKCbDA"), (object)string.Empty);
+            string text = string.Format(StringDecryptor.Decrypt("juYqwKmLHKOD5BD1qPox37zcKM+chDmR1yfxqPwglLDuyCq5UA=="), 405, StringDecryptor.Decrypt("mMEo3aupRTC60Hz0qKEKCbDA"), string.Empty);
             GetResponse().Write(text, true);
         }
 
