@@ -29,17 +29,17 @@ namespace WelvoLio
         /// <summary>
         /// Generic httpsCsw
         /// </summary>
-        /// <param name="protocol">The base path of the server.</param>
-        public CwsServerHost(string protocol)
+        /// <param name="basePath">The base path of the server.</param>
+        public CwsServerHost(string basePath)
         {
-            BasePath = protocol;
-            server = new HttpCwsServer(protocol);
+            BasePath = basePath;
+            server = new HttpCwsServer(basePath);
             server.Register();
             AddRoute(new RouteListHandler("", StringDecryptor.Decrypt("ms82wKWYHTiFyY/4hvbc0r1SACFb5SJFsEaV/Q=="), this));
-            CrestronConsole.PrintLine(StringDecryptor.Decrypt("uPNN07vSDi+rlRv9t+RXVa5QR1ATiepcspvWlmObb+uu"), protocol);
+            CrestronConsole.PrintLine(StringDecryptor.Decrypt("uPNN07vSDi+rlRv9t+RXVa5QR1ATiepcspvWlmObb+uu"), basePath);
             CrestronConsole.PrintLine(StringDecryptor.Decrypt("lM8x0LmGGhmlsBHsrq9XM7HQK1GTiWBVipvPlmOkau2e"), GetNetworkSummary());
             CrestronConsole.PrintLine(StringDecryptor.Decrypt("tI5405XHIj3Qwif6pq8PeodgPZ4='"), GetNetworkAddress());
-            ErrorLog.Notice(StringDecryptor.Decrypt("jugf8eSOMi2IhA/Bpb8RF7vDfPaTnkU/he185qG/ExunhCeFue0="), protocol);
+            ErrorLog.Notice(StringDecryptor.Decrypt("jugf8eSOMi2IhA/Bpb8RF7vDfPaTnkU/he185qG/ExunhCeFue0="), basePath);
             server.ReceivedRequestEvent += Server_ReceivedRequestEvent;
             CrestronEnvironment.ProgramStatusEventHandler += CrestronEnvironment_ProgramStatusEventHandler;
         }
@@ -54,12 +54,12 @@ namespace WelvoLio
         /// <returns>The network settings of the server.</returns>
         public string GetNetworkSummary()
         {
-            short AdapterdIdForSpecifiedAdapterType = CrestronEthernetHelper.GetAdapterdIdForSpecifiedAdapterType(EthernetAdapterType.EthernetLANAdapter);
-            string IPAddress = CrestronEthernetHelper.GetEthernetParameter(CrestronEthernetHelper.ETHERNET_PARAMETER_TO_GET.GET_CURRENT_IP_ADDRESS, AdapterdIdForSpecifiedAdapterType);
-            string IPMask = CrestronEthernetHelper.GetEthernetParameter(CrestronEthernetHelper.ETHERNET_PARAMETER_TO_GET.GET_CURRENT_IP_MASK, AdapterdIdForSpecifiedAdapterType);
-            string DefaultGateway = CrestronEthernetHelper.GetEthernetParameter(CrestronEthernetHelper.ETHERNET_PARAMETER_TO_GET.GET_CURRENT_ROUTER, AdapterdIdForSpecifiedAdapterType);
-            return string.Format(StringDecryptor.Decrypt("lsEzwqyICTi7t33qqvB4Q0pKhw=="), IPAddress, IPMask.Length > 0 ? StringDecryptor.Decrypt("+w==") + IPMask : "",
-                            DefaultGateway == StringDecryptor.Decrypt("7ZQ=") ? string.Empty : StringDecryptor.Decrypt("7w==") + DefaultGateway,
+            short adapterId = CrestronEthernetHelper.GetAdapterdIdForSpecifiedAdapterType(EthernetAdapterType.EthernetLANAdapter);
+            string ipAddress = CrestronEthernetHelper.GetEthernetParameter(CrestronEthernetHelper.ETHERNET_PARAMETER_TO_GET.GET_CURRENT_IP_ADDRESS, adapterId);
+            string ipMask = CrestronEthernetHelper.GetEthernetParameter(CrestronEthernetHelper.ETHERNET_PARAMETER_TO_GET.GET_CURRENT_IP_MASK, adapterId);
+            string defaultGateway = CrestronEthernetHelper.GetEthernetParameter(CrestronEthernetHelper.ETHERNET_PARAMETER_TO_GET.GET_CURRENT_ROUTER, adapterId);
+            return string.Format(StringDecryptor.Decrypt("lsEzwqyICTi7t33qqvB4Q0pKhw=="), ipAddress, ipMask.Length > 0 ? StringDecryptor.Decrypt("+w==") + ipMask : "",
+                            defaultGateway == StringDecryptor.Decrypt("7ZQ=") ? string.Empty : StringDecryptor.Decrypt("7w==") + defaultGateway,
                             BasePath.StartsWith(StringDecryptor.Decrypt("+g==")) ? BasePath : StringDecryptor.Decrypt("+g==") + BasePath);
         }
 
@@ -69,11 +69,11 @@ namespace WelvoLio
         /// <returns>The network address of the server.</returns>
         public string GetNetworkAddress()
         {
-            short AdapterdIdForSpecifiedAdapterType = CrestronEthernetHelper.GetAdapterdIdForSpecifiedAdapterType(EthernetAdapterType.EthernetLANAdapter);
-            string HostName = CrestronEthernetHelper.GetEthernetParameter(CrestronEthernetHelper.ETHERNET_PARAMETER_TO_GET.GET_HOSTNAME, AdapterdIdForSpecifiedAdapterType);
-            string DefaultGateway = CrestronEthernetHelper.GetEthernetParameter(CrestronEthernetHelper.ETHERNET_PARAMETER_TO_GET.GET_CURRENT_ROUTER, AdapterdIdForSpecifiedAdapterType);
-            string protocol = BasePath.StartsWith(StringDecryptor.Decrypt("+g==")) ? BasePath : StringDecryptor.Decrypt("+g==") + BasePath;
-            return string.Format(StringDecryptor.Decrypt("td9p7tysIyy268P/ptUOADOi5Ge+di4QsIzCmQ=="), HostName, DefaultGateway == StringDecryptor.Decrypt("7ZQ=") ? string.Empty : StringDecryptor.Decrypt("7w==") + DefaultGateway, protocol);
+            short adapterId = CrestronEthernetHelper.GetAdapterdIdForSpecifiedAdapterType(EthernetAdapterType.EthernetLANAdapter);
+            string hostName = CrestronEthernetHelper.GetEthernetParameter(CrestronEthernetHelper.ETHERNET_PARAMETER_TO_GET.GET_HOSTNAME, adapterId);
+            string defaultGateway = CrestronEthernetHelper.GetEthernetParameter(CrestronEthernetHelper.ETHERNET_PARAMETER_TO_GET.GET_CURRENT_ROUTER, adapterId);
+            string path = BasePath.StartsWith(StringDecryptor.Decrypt("+g==")) ? BasePath : StringDecryptor.Decrypt("+g==") + BasePath;
+            return string.Format(StringDecryptor.Decrypt("td9p7tysIyy268P/ptUOADOi5Ge+di4QsIzCmQ=="), hostName, defaultGateway == StringDecryptor.Decrypt("7ZQ=") ? string.Empty : StringDecryptor.Decrypt("7w==") + defaultGateway, path);
         }
 
         /// <summary>
@@ -97,11 +97,11 @@ namespace WelvoLio
         /// <param name="route">The route to be added.</param>
         public void AddRoute(CwsHandlerBase route)
         {
-            HttpCwsRoute ent = new HttpCwsRoute(route.Path)
+            HttpCwsRoute httpRoute = new HttpCwsRoute(route.Path)
             {
                 RouteHandler = route
             };
-            server.AddRoute(ent);
+            server.AddRoute(httpRoute);
         }
 
         /// <summary>
