@@ -34,8 +34,7 @@ namespace WelvoLio
 		{
 			if (attributeId == "Hardware List")
 			{
-				var value = attributeValue;
-				this.CurrentHardware = value;
+				this.CurrentHardware = attributeValue;
 			}
 			if (attributeId == "Username")
 				this.Username = attributeValue;
