@@ -7,26 +7,26 @@ namespace WelvoLio
     /// <summary>
     /// get the auth schema back 
     /// </summary>
-    sealed class AuthResponseHandler<T0, T1> : RouteListHandler where T0: class, IAuth where T1 : IAuth, new()
+    sealed class AuthResponseHandler<TAuth, TValues> : RouteListHandler where TAuth: class, IAuth where TValues : IAuth, new()
     {
         private IWelvoLio _driver;
-        internal AuthResponseHandler(IWelvoLio driver, string contentType, string actionName, CwsServerHost server, AccessOptions options = null) : base(contentType, actionName, server, options)
+        internal AuthResponseHandler(IWelvoLio driver, string route, string description, CwsServerHost server, AccessOptions options = null) : base(route, description, server, options)
         {
-            if (driver is T0)
+            if (driver is TAuth)
             {
-                SetCommon(driver);
+                SetDriver(driver);
             }
             else
             {
                 CrestronConsole.PrintLine(DriversCommonMetadata.LCLogLightKeyword + LCExtensionErrorStrings.requiredinterfaceauthnotimplemented);
             }
         }
-        public IWelvoLio GetServer()
+        public IWelvoLio GetDriver()
         {
             return _driver;
         }
 
-        public void SetCommon(IWelvoLio driver)
+        public void SetDriver(IWelvoLio driver)
         {
             _driver = driver;
         }
@@ -40,13 +40,13 @@ namespace WelvoLio
             GetResponse().StatusCode = 200;
             GetResponse().ContentType = DriversCommonMetadata.Json;
 
-            T1 klas = new T1();
-            AuthMapper.Map<T0>(GetServer() as T0, klas as T0);
+            TValues values = new TValues();
+            AuthMapper.Map<TAuth>(GetDriver() as TAuth, values as TAuth);
 
             GetResponse().Write(JsonConvert.SerializeObject(new JsonResponse()
             {
                 Status = ResponseStatus.Success,
-                Data = klas
+                Data = values
             },
                 Formatting.Indented), true);
         }
@@ -60,8 +60,8 @@ namespace WelvoLio
                     result = reader.ReadToEnd();
                 }
             }
-            T1 klas = JsonConvert.DeserializeObject<T1>(result, new JsonSerializerSettings() { TypeNameHandling = TypeNameHandling.None });
-            AuthMapper.MapNotNull<T0>(klas as T0, GetServer() as T0);
+            TValues values = JsonConvert.DeserializeObject<TValues>(result, new JsonSerializerSettings() { TypeNameHandling = TypeNameHandling.None });
+            AuthMapper.MapNotNull<TAuth>(values as TAuth, GetDriver() as TAuth);
             SendBackCurrentAuthvalues();
         }
     }
