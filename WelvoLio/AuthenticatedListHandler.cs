@@ -39,7 +39,7 @@ namespace WelvoLio
         /// Returns the device of this handler.
         /// </summary>
         /// <returns>The device of this handler.</returns>
-        public new IWelvoLio GetServer() => device;
+        public IWelvoLio GetDevice() => device;
 
         /// <summary>
         /// Sets the device of this handler.

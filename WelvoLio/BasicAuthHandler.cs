@@ -33,7 +33,7 @@ namespace WelvoLio
         {
             GetResponse().StatusCode = 200;
             GetResponse().ContentType = StringDecryptor.Decrypt("kNYq8Ne4");
-            IBasicAuth basic = this.GetServer() as IBasicAuth;
+            IBasicAuth basic = this.GetDevice() as IBasicAuth;
             GetResponse().Write(JsonConvert.SerializeObject(new JsonResponse
             {
                 Status = ResponseStatus.Success,
@@ -56,8 +56,8 @@ namespace WelvoLio
                         {
                             string text = reader.ReadToEnd();
                             IBasicAuth basicAuth = JsonConvert.DeserializeObject<BasicAuthResponse>(text);
-                            (this.GetServer() as IBasicAuth).Password = basicAuth.Password;
-                            (this.GetServer() as IBasicAuth).Username = basicAuth.Username;
+                            (this.GetDevice() as IBasicAuth).Password = basicAuth.Password;
+                            (this.GetDevice() as IBasicAuth).Username = basicAuth.Username;
                         }
                     }
                 }

@@ -39,7 +39,7 @@ namespace WelvoLio
         /// Returns the driver associated with the HttpCsw.
         /// </summary>
         /// <returns>The driver associated with the HttpCsw.</returns>
-        public new IWelvoLio GetServer() => device;
+        public IWelvoLio GetDevice() => device;
 
         /// <summary>
         /// Sets the value of the driver field.

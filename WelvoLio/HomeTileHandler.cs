@@ -31,11 +31,11 @@ namespace WelvoLio
         {
             if (GetRequest().Path.Contains(StringDecryptor.Decrypt("vc040A==")))
             {
-                ((IHomeTile)base.GetServer()).SetHometile(false);
+                ((IHomeTile)base.GetDevice()).SetHometile(false);
             }
             else
             {
-                ((IHomeTile)base.GetServer()).SetHometile(true);
+                ((IHomeTile)base.GetDevice()).SetHometile(true);
             }
             SendHomeTileStatus();
         }
@@ -56,7 +56,7 @@ namespace WelvoLio
             GetResponse().StatusCode = 200;
             GetResponse().ContentType = StringDecryptor.Decrypt("kNYq8Ne4");
             Dictionary<string, bool> dictionary = new Dictionary<string, bool>();
-            dictionary.Add(StringDecryptor.Decrypt("ctti8+aR"), base.GetServer().BaseDriverSettings.HomeTileEnable);
+            dictionary.Add(StringDecryptor.Decrypt("ctti8+aR"), base.GetDevice().BaseDriverSettings.HomeTileEnable);
             GetResponse().Write(JsonConvert.SerializeObject(new JsonResponse
             {
                 Status = ResponseStatus.Success,

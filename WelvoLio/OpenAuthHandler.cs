@@ -32,7 +32,7 @@ namespace WelvoLio
         /// Returns the device of this handler.
         /// </summary>
         /// <returns>The device of this handler.</returns>
-        public new IWelvoLio GetServer() => device;
+        public IWelvoLio GetDevice() => device;
 
         /// <summary>
         /// Sets the device of this handler.
@@ -50,7 +50,7 @@ namespace WelvoLio
         {
             GetResponse().StatusCode = 200;
             GetResponse().ContentType = StringDecryptor.Decrypt("kNYq8Ne4");
-            (GetServer() as IOpenAuth).Code = string.Empty;
+            (GetDevice() as IOpenAuth).Code = string.Empty;
             GetResponse().Write(JsonConvert.SerializeObject(new JsonResponse
             {
                 Status = ResponseStatus.Success,
