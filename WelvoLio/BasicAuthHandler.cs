@@ -65,9 +65,9 @@ namespace WelvoLio
                 {
                     SendJsonMessage(string.Format(StringDecryptor.Decrypt("jsw1wKmOc8zj9HDbl9iRTlobfFZ/FZwqajv9m9HCQLWm70O6Ll2SNvH1aZ8ndMYCVIUCfPhFViKTtDM7lid3eClSHLsRhgboTSh8yrusQK+IOSIvYrRqA7ldT6jhZoZRQfCClRgAjA=="), ex));
                 }
-                catch (Exception ex2)
+                catch (Exception ex)
                 {
-                    SendErrorPage(200, StringDecryptor.Decrypt("mMst1eArFTi3/xkz3VVTLD1R"), ex2.Message);
+                    SendErrorPage(200, StringDecryptor.Decrypt("mMst1eArFTi3/xkz3VVTLD1R"), ex.Message);
                 }
             }
         }
