@@ -5,16 +5,15 @@ namespace WelvoLio
 {
 	public class FunctionApi
 	{
-		private readonly CwsServerHost _eventResponses;
+		private readonly CwsServerHost _server;
 		private IWelvoLio _driver;
 
 
-		internal FunctionApi(CwsServerHost eventResponses, IWelvoLio driver)
+		internal FunctionApi(CwsServerHost server, IWelvoLio driver)
 		{
-			_eventResponses = eventResponses;
+			_server = server;
 			Driver = driver;
-			var handler = new FeatureListHandler(Driver, "", "", eventResponses, null);
-			eventResponses.AddRoute(handler);
+			server.AddRoute(new FeatureListHandler(Driver, "", "", server, null));
 		}
 
 		public IWelvoLio Driver
@@ -23,9 +22,9 @@ namespace WelvoLio
 			set => _driver = value;
 		}
 
-		internal void RegisterRoute(FeatureListHandler pathComponents)
+		internal void RegisterRoute(FeatureListHandler handler)
 		{
-			_eventResponses.AddRoute(pathComponents);
+			_server.AddRoute(handler);
 		}
 	}
 }
