@@ -54,6 +54,6 @@ namespace WelvoLio
     }
     public interface IHomeTile
     {
-        void SetHometile(bool? boolTileSet);
+        void SetHometile(bool? enable);
     }
 }

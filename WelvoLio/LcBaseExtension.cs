@@ -182,9 +182,9 @@ namespace WelvoLio
             DPrint("Hardware debug: " + hardwareDebug, "Debug");
         }
 
-        public void SetHometile(bool? boolTileSet)
+        public void SetHometile(bool? enable)
         {
-            BaseDriverSettings.HomeTileEnable = boolTileSet ?? !BaseDriverSettings.HomeTileEnable;
+            BaseDriverSettings.HomeTileEnable = enable ?? !BaseDriverSettings.HomeTileEnable;
             SaveDriverSettings();
         }
 
