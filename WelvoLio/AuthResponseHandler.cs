@@ -18,7 +18,7 @@ namespace WelvoLio
             }
             else
             {
-                CrestronConsole.PrintLine(DriversCommonMetadata.LCLogLightKeyword + LCExtensionErrorStrings.requiredinterfaceauthnotimplemented);
+                CrestronConsole.PrintLine(DriversCommonMetadata.LCLogLightKeyword + LCExtensionErrorStrings.RequiredAuthInterfaceNotImplementedError);
             }
         }
         public IWelvoLio GetDriver()

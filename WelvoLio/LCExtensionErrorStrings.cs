@@ -9,6 +9,6 @@ namespace WelvoLio
         public static readonly string HttpPostRequestError = "The request body could not be read: {0}";
         public static readonly string UnhandledError = "The request could not be handled.";
         public static readonly string areatileName = "Loading area";
-        public static readonly string requiredinterfaceauthnotimplemented = "The driver does not implement the required auth interface.";
+        public static readonly string RequiredAuthInterfaceNotImplementedError = "The driver does not implement the required auth interface.";
     }
 }
