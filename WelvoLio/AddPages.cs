@@ -11,17 +11,17 @@ namespace WelvoLio
     {
         private IWelvoLio _driver;
 
-        public FeatureListHandler(IWelvoLio driver, string contentType, string actionName, CwsServerHost server, AccessOptions options = null) : base(contentType, actionName, server, options)
+        public FeatureListHandler(IWelvoLio driver, string route, string description, CwsServerHost server, AccessOptions options = null) : base(route, description, server, options)
         {
-            SetCommon(driver);
+            SetDriver(driver);
         }
 
-        public IWelvoLio GetServer()
+        public IWelvoLio GetDriver()
         {
             return _driver;
         }
 
-        public void SetCommon(IWelvoLio driver)
+        public void SetDriver(IWelvoLio driver)
         {
             _driver = driver;
         }
@@ -66,31 +66,31 @@ namespace WelvoLio
         public AuthRouteRegistrar(CwsServerHost server, IWelvoLio driver)
         {
             Routes = server;
-            SetCommon(driver);
-            System.Type[] interfaces = GetCommon().GetType().GetInterfaces();
+            SetDriver(driver);
+            System.Type[] interfaces = GetDriver().GetType().GetInterfaces();
 
             if (interfaces.Any(c => c == typeof(IOpenAuth)))
             {
                 AccessOptions openAuthOptions = new AccessOptions();
                 openAuthOptions.SetSecondAccessRequired(true);
-                Routes.AddRoute(new AuthResponseHandler<IOpenAuth, OAuthResponse>(GetCommon(), DriversCommonMetadata.appJsonMimeType, StringDecryptor.Decrypt("mtQ524W4ERY="), server, openAuthOptions));
+                Routes.AddRoute(new AuthResponseHandler<IOpenAuth, OAuthResponse>(GetDriver(), DriversCommonMetadata.appJsonMimeType, StringDecryptor.Decrypt("mtQ524W4ERY="), server, openAuthOptions));
 
                 AccessOptions oauthPageOptions = new AccessOptions();
                 oauthPageOptions.SetSecondAccessRequired(true);
-                Routes.AddRoute(new OpenAuthHandler(GetCommon(), DriversCommonMetadata.appJsonMimeType, DriversCommonMetadata.oauthbase + String.Format(DriversCommonMetadata.OAuthquerystring, String.Empty), server, oauthPageOptions));
+                Routes.AddRoute(new OpenAuthHandler(GetDriver(), DriversCommonMetadata.appJsonMimeType, DriversCommonMetadata.oauthbase + String.Format(DriversCommonMetadata.OAuthquerystring, String.Empty), server, oauthPageOptions));
             }
             if (interfaces.Any(c => c == typeof(IBasicAuth)))
             {
-                Routes.AddRoute(new AuthResponseHandler<IBasicAuth, BasicAuthResponse>(GetCommon(), DriversCommonMetadata.appJsonMimeType, StringDecryptor.Decrypt("l8Uv3KeMEAq9"), server, null));
+                Routes.AddRoute(new AuthResponseHandler<IBasicAuth, BasicAuthResponse>(GetDriver(), DriversCommonMetadata.appJsonMimeType, StringDecryptor.Decrypt("l8Uv3KeMEAq9"), server, null));
             }
         }
 
-        public IWelvoLio GetCommon()
+        public IWelvoLio GetDriver()
         {
             return _driver;
         }
 
-        public void SetCommon(IWelvoLio driver)
+        public void SetDriver(IWelvoLio driver)
         {
             _driver = driver;
         }

@@ -5,8 +5,8 @@ namespace WelvoLio
 {
 	internal sealed class CheckInHandler : DriverHttpHandler
 	{
-		internal CheckInHandler(IWelvoLio a, Licence b, string c, string d, CwsServerHost e)
-			: base(a, b, c, d, e, null)
+		internal CheckInHandler(IWelvoLio driver, Licence licence, string route, string description, CwsServerHost server)
+			: base(driver, licence, route, description, server, null)
 		{
 		}
 		protected override void HandleMainMethod()

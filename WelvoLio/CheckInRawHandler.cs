@@ -6,8 +6,8 @@ namespace WelvoLio
 {
 	internal sealed class CheckInRawHandler : DriverHttpHandler
 	{
-		internal CheckInRawHandler(IWelvoLio a, Licence b, string c, string d, CwsServerHost e)
-			: base(a, b, c, d, e, null)
+		internal CheckInRawHandler(IWelvoLio driver, Licence licence, string route, string description, CwsServerHost server)
+			: base(driver, licence, route, description, server, null)
 		{
 		}
 		protected override void HandleMainMethod()

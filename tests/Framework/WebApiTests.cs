@@ -234,7 +234,7 @@ namespace Tests.Framework
             try
             {
                 driver.Initialize();
-                // AuthRouteRegistrar hands the content type over as the route (first-commit wiring).
+                // AuthRouteRegistrar hands the content type over as the route.
                 var route = DriversCommonMetadata.appJsonMimeType;
                 Assert.Contains(route, Routes(driver.DriverApiUri));
                 Assert.Equal("installer", (string)Kit.Data(Kit.Send(Kit.MainMethod, driver.DriverApiUri + route).Body)["Username"]);
