@@ -241,10 +241,10 @@ namespace WelvoLio
 
         protected void SaveDriverSettings()
         {
-            saveDriverSettings(BaseDriverSettings);
+            SaveDriverSettings(BaseDriverSettings);
         }
 
-        protected void saveDriverSettings(DriverSettingsBase settings)
+        protected void SaveDriverSettings(DriverSettingsBase settings)
         {
             lock (SettingsLock)
             {

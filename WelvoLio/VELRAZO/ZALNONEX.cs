@@ -304,7 +304,7 @@ namespace VELRAZO
                 // One time only - create new GUID id
                 BaseDriverSettings.UniqueID = Guid.NewGuid().ToString();
 
-                saveDriverSettings(BaseDriverSettings);
+                SaveDriverSettings(BaseDriverSettings);
             }
 
             if (DeviceProtocol is LCBaseProtocol LCProt)
