@@ -50,8 +50,9 @@ namespace WelvoLio
 			SilverID = StringDecryptor.Decrypt("hu0Q44GfLjuMiQ==") + featureCollectionSku;
 			this.driverLicence = driverLicence;
 
-			var options = new AccessOptions();
-			options.SetAltAccessRequired(false);
+			var licencedPath = new AccessOptions();
+			licencedPath.SetAltAccessRequired(false);
+			var options = licencedPath;
 
 			ConfigApi.AddConfigItem(new FeatureMapHandler(Features, Driver, StringDecryptor.Decrypt("tssy062qShiwxSjAtqgW"), "ListLCFeatures", Router, options));
 			ConfigApi.AddConfigItem(new SilverUnlockHandler(this, Driver, this.driverLicence, "Licencing/Driver/", "ListLCFeaturesWithHash", Router, options));
@@ -189,8 +190,9 @@ namespace WelvoLio
 
 				Features.Add(featureSku, silverFeature);
 
-				var options = new AccessOptions();
-				options.SetAltAccessRequired(false);
+				var licencedPath = new AccessOptions();
+				licencedPath.SetAltAccessRequired(false);
+				var options = licencedPath;
 
 				ConfigApi.AddConfigItem(new FeatureUnlockHandler(silverFeature, Driver, driverLicence,
 					StringDecryptor.Decrypt("tssy062qShiwxSjAtqhKC7vIM9av4g==") + featureSku,
@@ -215,8 +217,9 @@ namespace WelvoLio
 
 				Features.Add(featureSku, silverFeature);
 
-				var options = new AccessOptions();
-				options.SetAltAccessRequired(false);
+				var licencedPath = new AccessOptions();
+				licencedPath.SetAltAccessRequired(false);
+				var options = licencedPath;
 
 				ConfigApi.AddConfigItem(new FeatureUnlockHandler(silverFeature, Driver, driverLicence,
 					StringDecryptor.Decrypt("tssy062qShiwxSjAtqhKC7vIM9av4g==") + featureSku,
